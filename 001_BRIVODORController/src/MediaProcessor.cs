@@ -1,0 +1,37 @@
+using System;
+using System.IO;
+
+namespace _BRIVODOR.Controller
+{
+    public class MediaProcessor
+    {
+        public MediaProcessor() { }
+
+        public void copyFile(string sourceLoc, string destLoc, string newName)
+        {
+            try {
+                if (!Directory.Exists(destLoc + "\\brivodor\\save\\media\\")) 
+                {
+                    Directory.CreateDirectory(destLoc + "\\brivodor\\save\\media\\");
+                }   
+                // destLoc is joined directly to newName, so newName must carry its own separator
+                // and folder; overwrite is off, so an existing target throws and is silently
+                // ignored like every other failure here.
+                File.Copy(sourceLoc, destLoc + newName, false);       
+            }
+            catch (Exception) {}
+        }
+
+        public string getNewFilename(string savepath, string newName, string oldName)
+        {
+            return savepath + "\\brivodor\\save\\media\\" + newName;
+        }
+
+        public string getNewFilename(string newName, string oldName)
+        {
+            // Keeps the original file's extension; the three-argument overload above appends none.
+            return "\\brivodor\\save\\media\\" + newName + System.IO.Path.GetExtension(oldName);
+        }
+
+    }
+}

@@ -1,0 +1,64 @@
+using System;
+using System.Windows.Forms;
+using System.Drawing;
+using _BRIVODOR.Model;
+using _BRIVODOR.Controller;
+using _BRIVODOR.View.Controls;
+using _BRIVODOR.View.Arguments;
+using _BRIVODOR.View.Screens;
+using System.Threading;
+
+namespace _BRIVODOR.View.OverlayControls
+{
+    /// <summary>
+    /// Shows a maximized, borderless white form on its own UI thread, then removes it after about
+    /// half a second.
+    /// </summary>
+    public class DiaryLoadOverlay
+    {
+        /// <summary>
+        /// Both fields are static, so each new instance replaces the thread and form of the one
+        /// before.
+        /// </summary>
+        public static Thread SaveScreenThread;
+        public static DiarySaveScreen saveform;
+
+        public DiaryLoadOverlay()
+        {
+            // The form and its timer are created inside this thread, so their messages are handled
+            // by the Application.Run below and the calling thread is not blocked.
+            SaveScreenThread = new Thread(new ThreadStart(() =>
+            {
+                saveform = new _BRIVODOR.View.Screens.DiarySaveScreen();
+                saveform.WindowState = FormWindowState.Maximized;
+                saveform.FormBorderStyle = FormBorderStyle.None;
+                saveform.BackColor = Color.White;
+                saveform.Show();
+
+                System.Windows.Forms.Timer t = new System.Windows.Forms.Timer();
+                t.Tick += new EventHandler(t_Tick);
+                t.Interval = 500;
+                t.Enabled = true;
+                t.Start();
+
+                // This message loop has no main form, so disposing saveform does not end it.
+                Application.Run();
+            }));
+            SaveScreenThread.Start();
+        }
+
+        /// <summary>
+        /// Runs on the overlay thread, because a Windows Forms timer ticks on the thread that
+        /// created it. Stopping and disposing the timer here makes it fire only once.
+        /// </summary>
+        static void t_Tick(object sender, EventArgs e)
+        {
+            saveform.WindowState = FormWindowState.Normal;
+            saveform.Size = new Size(0, 0);
+            System.Windows.Forms.Timer t = (System.Windows.Forms.Timer)sender;
+            t.Stop();
+            t.Dispose();
+            saveform.Dispose();
+        }
+    }
+}
