@@ -73,8 +73,8 @@ namespace _BRIVODOR.Controller
                 }
                 // Both fonts are passed down and changed in place by PeriodInfo, so later sections
                 // use the smaller sizes.
-                Font nfont = FontFactory.GetFont("Tahoma", 12, BaseColor.BLACK); // normal font
-                Font hfont = FontFactory.GetFont("Tahoma", 13, Font.BOLD, BaseColor.BLACK);// header font
+                Font nfont = FontFactory.GetFont("Tahoma", 12, BaseColor.Black); // normal font
+                Font hfont = FontFactory.GetFont("Tahoma", 13, Font.BOLD, BaseColor.Black);// header font
                 pdf.Add(UserInfo(u, nfont, hfont,lang));
                 // Periods follow the order of u.Period; this order decides page order in the PDF.
                 u.Period.ForEach(p => 
@@ -175,7 +175,7 @@ namespace _BRIVODOR.Controller
             Paragraph par = new Paragraph();
             // No extension is added; the file must be named exactly by the date.
             string path = appPath + "\\brivodor\\save\\" + date;
-            Font f = FontFactory.GetFont("Tahoma", 11, Font.ITALIC,BaseColor.BLACK);
+            Font f = FontFactory.GetFont("Tahoma", 11, Font.ITALIC,BaseColor.Black);
             
             try
             {
@@ -254,7 +254,7 @@ namespace _BRIVODOR.Controller
             // Text objects show their full text when detailed, otherwise only a word count; image
             // objects show only a label unless the comment is "viz".
             Paragraph par = new Paragraph();
-            Font f = FontFactory.GetFont("Tahoma", 11, Font.ITALIC, BaseColor.BLACK);
+            Font f = FontFactory.GetFont("Tahoma", 11, Font.ITALIC, BaseColor.Black);
             // Types are compared exactly and case-sensitively; any other type gives an empty
             // paragraph.
             if (o.Type.Equals("text"))
@@ -276,14 +276,16 @@ namespace _BRIVODOR.Controller
                     try
                     {
                         // The image is passed to iText as JPEG, whatever its source format.
-                        img = iTextSharp.text.Image.GetInstance(o.Image, ImageFormat.Jpeg);
+                        MemoryStream jpeg = new MemoryStream();
+                        o.Image.Save(jpeg, ImageFormat.Jpeg);
+                        img = iTextSharp.text.Image.GetInstance(jpeg.ToArray());
                         img.ScaleToFit(250f, 250f);
                         img.Alignment = Image.ALIGN_LEFT;
                         img.IndentationLeft = 40f;
                         // A value of 15 sets all four borders (top, bottom, left, right) as bit
                         // flags.
                         img.Border=15;
-                    img.BorderColor = BaseColor.BLACK;
+                    img.BorderColor = BaseColor.Black;
                     img.BorderWidth = 3f;
                         par.Add(img);
                     }

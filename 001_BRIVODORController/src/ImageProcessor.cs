@@ -1,7 +1,6 @@
 using System;
 using _BRIVODOR.Model;
 using System.Drawing;
-using _BRIVODOR.Model.Utils;
 using System.Drawing.Drawing2D;
 
 namespace _BRIVODOR.Controller
@@ -28,7 +27,9 @@ namespace _BRIVODOR.Controller
             slidericon,
             resizeicon,
             youtube,
-            media
+            media,
+            Message,
+            Refresh48
         }
 
         public ImageProcessor()

@@ -1,4 +1,4 @@
-using _BRIVODOR.Controller.ImageProcessor;
+using static _BRIVODOR.Controller.ImageProcessor;
 using System;
 using System.Drawing;
 using System.Windows.Forms;

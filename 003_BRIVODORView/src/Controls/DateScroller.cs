@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using _BRIVODOR.View.Screens;
 using _BRIVODOR.Model;
-using _BRIVODOR.View.Settings;
 using _BRIVODOR.View.Arguments;
 using _BRIVODOR.Controller;
 

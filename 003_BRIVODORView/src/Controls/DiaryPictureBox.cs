@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Drawing.Drawing2D;
-using _BRIVODOR.Controller.ImageProcessor;
+using static _BRIVODOR.Controller.ImageProcessor;
 
 namespace _BRIVODOR.View.Controls
 {

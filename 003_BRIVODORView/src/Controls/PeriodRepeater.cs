@@ -105,7 +105,7 @@ namespace _BRIVODOR.View.Controls
             periodremovebutton.Tag = count;
             periodremovebutton.Click += new EventHandler(removebutton_Click);
             periodremovebutton.SetFontColor(Color.White);
-            periodremovebutton.SetIcon(ImageProcessor.ControlIcon.Remove);
+            periodremovebutton.SetIcon(ImageProcessor.ControlIcon.delete);
             periodremovebutton.SetControlTheme(Program.buttonTheme);
             periodremovebutton.Size = new Size(150, 30);
             periodremovebutton.Margin = new Padding(10, 20, 0, 10);

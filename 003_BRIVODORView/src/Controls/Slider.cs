@@ -38,7 +38,7 @@ namespace _BRIVODOR.View.Controls
 
             this.background.Location = new Point(0, 0);
 
-            this.sliderbutton.Image = Program.ip.LoadIconImage(Program.Path, Controller.ImageProcessor.ControlIcon.ControlPlay);
+            this.sliderbutton.Image = Program.ip.LoadIconImage(Program.Path, Controller.ImageProcessor.ControlIcon.slidericon);
             this.sliderbutton.Size = new Size(30, 20);
             this.sliderbutton.Location = new Point(0, 0);
             this.sliderbutton.MouseDown += new MouseEventHandler(this.Container_MouseDown);

@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Drawing.Drawing2D;
-using _BRIVODOR.View.Settings;
 using _BRIVODOR.View.Screens;
 using _BRIVODOR.Controller;
 using _BRIVODOR.View.Arguments;
@@ -35,7 +34,7 @@ namespace _BRIVODOR.View.Controls
             background.Paint += new PaintEventHandler(background_Paint);
             background.Location = new Point(300, 0);
 
-            sliderbutton.Image = Program.ip.LoadIconImage(Program.Path, ImageProcessor.ControlIcon.VolumeControl);
+            sliderbutton.Image = Program.ip.LoadIconImage(Program.Path, ImageProcessor.ControlIcon.slidericon);
             sliderbutton.Size = new Size(30, 20);
             sliderbutton.Location = new Point(300, 10);
             sliderbutton.MouseDown += Container_MouseDown;

@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using System.Drawing;
 using _BRIVODOR.Controller;
 using _BRIVODOR.Model;
-using _BRIVODOR.View.Settings;
 using _BRIVODOR.View.Screens;
 using _BRIVODOR.View.Arguments;
 using _BRIVODOR.View.Controls;

@@ -1,5 +1,5 @@
 using _BRIVODOR.Controller;
-using _BRIVODOR.Controller.ImageProcessor;
+using static _BRIVODOR.Controller.ImageProcessor;
 using _BRIVODOR.Model;
 using _BRIVODOR.View.Controls;
 using _BRIVODOR.View.DiaryControls;
@@ -79,7 +79,7 @@ namespace _BRIVODOR.View.OverlayControls
 
             // Each tab except the last is one pixel wider than its step, so it overlaps its
             // neighbour and leaves no gap.
-            ButtonAfbeelding = new Button(Program.buttonTheme, BaseControl.ControlBorder.LeftTop, new Size((ButtonWidth + 1), 30), new Point(0, 0), Color.White, Program.language.ButtonAfbeeldingText, new EventHandler(ButtonAfbeelding_Click), ControlIcon.picture);
+            ButtonAfbeelding = new Button(Program.buttonTheme, BaseControl.ControlBorder.LeftTop, new Size((ButtonWidth + 1), 30), new Point(0, 0), Color.White, Program.language.ButtonAfbeeldingText, new EventHandler(ButtonAfbeelding_Click), ControlIcon.pictures);
             CommonDeskSpaceBorders.Controls.Add(ButtonAfbeelding);
             ButtonWebsite = new Button(Program.buttonTheme, BaseControl.ControlBorder.None, new Size((ButtonWidth + 1), 30), new Point(ButtonWidth, 0), Color.White, Program.language.ButtonWebsiteText, new EventHandler(ButtonWebsite_Click), ControlIcon.website);
             CommonDeskSpaceBorders.Controls.Add(ButtonWebsite);

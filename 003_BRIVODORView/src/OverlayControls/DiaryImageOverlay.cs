@@ -6,7 +6,7 @@ using _BRIVODOR.View.Screens;
 using _BRIVODOR.View.Arguments;
 using _BRIVODOR.Controller;
 using _BRIVODOR.Model;
-using _BRIVODOR.Model.Domain;
+using PictureBox = System.Windows.Forms.PictureBox;
 using System.Windows.Forms;
 using Panel = _BRIVODOR.View.Controls.Panel;
 using Button = _BRIVODOR.View.Controls.Button;

@@ -44,6 +44,7 @@ namespace _BRIVODOR.View.OverlayControls
                 // This message loop has no main form, so disposing saveform does not end it.
                 Application.Run();
             }));
+            SaveScreenThread.IsBackground = true;
             SaveScreenThread.Start();
         }
 

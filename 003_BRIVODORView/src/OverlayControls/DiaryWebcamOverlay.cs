@@ -7,6 +7,7 @@ using _BRIVODOR.View.DiaryControls;
 using _BRIVODOR.Controller;
 using AForge.Video.DirectShow;
 using AForge.Video;
+using PictureBox = System.Windows.Forms.PictureBox;
 
 namespace _BRIVODOR.View.OverlayControls
 {

@@ -10,7 +10,6 @@ using _BRIVODOR.View.Controls;
 using _BRIVODOR.View.DiaryControls;
 using _BRIVODOR.View.Screens;
 using Google.YouTube;
-using _BRIVODOR.View.Fullscreens;
 using System.Drawing;
 
 namespace _BRIVODOR.View.OverlayControls

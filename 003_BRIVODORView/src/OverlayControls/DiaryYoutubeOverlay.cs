@@ -12,7 +12,6 @@ using _BRIVODOR.View.Screens;
 using Google.YouTube;
 using System.Net;
 using System.IO;
-using _BRIVODOR.View.Fullscreens;
 using System.Drawing;
 
 namespace _BRIVODOR.View.OverlayControls

@@ -90,9 +90,9 @@ namespace _BRIVODOR.View.Screens
             {
                 // Focus is passed on only for these two screens. For any other active screen the
                 // backdrop keeps focus.
-                if (Program.activescreen == Program.ActiveScreen.StartupScreen || Program.activescreen == Program.ActiveScreen.DiaryScreen)
+                if (Program.activescreen == Program.ActiveScreen.StartScreen || Program.activescreen == Program.ActiveScreen.DiaryScreen)
                 {
-                    if (Program.activescreen == Program.ActiveScreen.StartupScreen && Program.startupscreen != null)
+                    if (Program.activescreen == Program.ActiveScreen.StartScreen && Program.startupscreen != null)
                         Program.startupscreen.Focus();
                     else if (Program.activescreen == Program.ActiveScreen.DiaryScreen && Program.diaryscreen != null)
                         Program.diaryscreen.Focus();

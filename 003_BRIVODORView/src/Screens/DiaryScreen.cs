@@ -178,7 +178,7 @@ namespace _BRIVODOR.View.Screens
             almetialogo.Location = new Point(169, 10);
             almetialogo.Size = new Size(120, 30);
             almetialogo.BackColor = Color.Transparent;
-            almetialogo.Image = Program.ip.GetResizedImage(Program.ip.LoadIconImage(Program.Path, ImageProcessor.ControlIcon.Labeling), almetialogo.Size, false, false);
+            almetialogo.Image = Program.ip.GetResizedImage(Program.ip.LoadIconImage(Program.Path, ImageProcessor.ControlIcon.almetialogo), almetialogo.Size, false, false);
             PanelTop.Controls.Add(almetialogo);
 
             // Width used by the fixed items in the top bar. With 150-wide buttons and a 120-wide
@@ -222,7 +222,7 @@ namespace _BRIVODOR.View.Screens
 
             #endregion
 
-            pointer.BackgroundImage = Program.ip.LoadIconImage(Program.Path, ImageProcessor.ControlIcon.Timepointer);
+            pointer.BackgroundImage = Program.ip.LoadIconImage(Program.Path, ImageProcessor.ControlIcon.pointericon);
             pointer.Size = new Size(11, 10);
             pointer.BackColor = Program.basescreenbackcolor;
             Controls.Add(pointer);
@@ -250,36 +250,36 @@ namespace _BRIVODOR.View.Screens
             PanelBottom.Controls.Add(
                 ButtonAfbeelding = new Button(Program.buttonTheme, BaseControl.ControlBorder.LeftTop,
                                               new Size(ButtonSizeWidth + 1, 30), new Point(0, 0),
-                                              Color.White, Program.language.ButtonAfbeeldingText, ButtonAfbeelding_Click, ImageProcessor.ControlIcon.Image));
+                                              Color.White, Program.language.ButtonAfbeeldingText, ButtonAfbeelding_Click, ImageProcessor.ControlIcon.pictures));
 
             PanelBottom.Controls.Add(
                 ButtonWebsite = new Button(Program.buttonTheme, BaseControl.ControlBorder.None,
                                            new Size(ButtonSizeWidth + 1, 30), new Point((ButtonSizeWidth), 0),
-                                           Color.White,  Program.language.ButtonWebsiteText, ButtonWebsite_Click, ImageProcessor.ControlIcon.Website));
+                                           Color.White,  Program.language.ButtonWebsiteText, ButtonWebsite_Click, ImageProcessor.ControlIcon.website));
 
             PanelBottom.Controls.Add(
                 ButtonText = new Button(Program.buttonTheme, BaseControl.ControlBorder.None, new Size(LeftoverWidt + 1, 30),
                                         new Point(ButtonSizeWidth*2, 0),
-                                        Color.White, Program.language.ButtonTextText, ButtonText_Click, ImageProcessor.ControlIcon.Text));
+                                        Color.White, Program.language.ButtonTextText, ButtonText_Click, ImageProcessor.ControlIcon.text));
 
             PanelBottom.Controls.Add(
                 ButtonWebcam = new Button(Program.buttonTheme, BaseControl.ControlBorder.None, new Size(ButtonSizeWidth + 1, 30),
                                           new Point((LeftoverWidt) + ButtonSizeWidth*2, 0),
-                                          Color.White, Program.language.ButtonWebcamText, ButtonWebcam_Click, ImageProcessor.ControlIcon.Webcam));
+                                          Color.White, Program.language.ButtonWebcamText, ButtonWebcam_Click, ImageProcessor.ControlIcon.webcam));
 
             PanelBottom.Controls.Add(
                 ButtonMedia = new Button(Program.buttonTheme, BaseControl.ControlBorder.None, new Size(ButtonSizeWidth + 1, 30),
-                                   new Point((LeftoverWidt) + ButtonSizeWidth*3, 0), Color.White, Program.language.ButtonMediaText, ButtonMedia_Click, ImageProcessor.ControlIcon.Media));
+                                   new Point((LeftoverWidt) + ButtonSizeWidth*3, 0), Color.White, Program.language.ButtonMediaText, ButtonMedia_Click, ImageProcessor.ControlIcon.media));
 
             PanelBottom.Controls.Add(
                 ButtonYoutube = new Button(Program.buttonTheme, BaseControl.ControlBorder.None, new Size(ButtonSizeWidth + 1, 30),
                                          new Point((LeftoverWidt) + ButtonSizeWidth*4, 0),
-                                         Color.White, Program.language.ButtonYouTubeText, ButtonYoutube_Click, ImageProcessor.ControlIcon.Youtube));
+                                         Color.White, Program.language.ButtonYouTubeText, ButtonYoutube_Click, ImageProcessor.ControlIcon.youtube));
 
             PanelBottom.Controls.Add(
                 ButtonEditor = new Button(Program.buttonTheme, BaseControl.ControlBorder.RightTop, new Size(ButtonSizeWidth, 30),
                                           new Point((LeftoverWidt) + ButtonSizeWidth*5, 0),
-                                          Color.White, Program.language.ButtonEditorText, ButtonEditor_Click, ImageProcessor.ControlIcon.ThreeD));
+                                          Color.White, Program.language.ButtonEditorText, ButtonEditor_Click, ImageProcessor.ControlIcon.editor));
 
             // Holds only DiaryContainer controls. save and LoadCurrentDay treat every child as a
             // diary item.

@@ -92,7 +92,7 @@ namespace _BRIVODOR.View.Screens
             // A 10x10 grip in the bottom-right corner that drives the resize.
             resizeicon.Location = new Point(this.Width - 10, this.Height - 10);
             resizeicon.Size = new Size(10, 10);
-            resizeicon.BackgroundImage = Program.ip.LoadIconImage(Program.Path, Controller.ImageProcessor.ControlIcon.ResizeIcon);
+            resizeicon.BackgroundImage = Program.ip.LoadIconImage(Program.Path, Controller.ImageProcessor.ControlIcon.resizeicon);
             resizeicon.MouseDown += new MouseEventHandler(Resize_MouseDown);
             resizeicon.MouseUp += new MouseEventHandler(Resize_MouseUp);
             resizeicon.MouseMove += new MouseEventHandler(Resize_MouseMove);

@@ -5,7 +5,7 @@ using System.Windows.Forms;
 using System.Threading;
 using System.Timers;
 using _BRIVODOR.View.Controls;
-using _BRIVODOR.Controller.ImageProcessor;
+using static _BRIVODOR.Controller.ImageProcessor;
 using _BRIVODOR.Controller;
 
 namespace _BRIVODOR.View.Screens

@@ -2,7 +2,7 @@ using System.Drawing;
 using System.Threading;
 using System.Windows.Forms;
 using _BRIVODOR.View.Controls;
-using _BRIVODOR.Controller.ImageProcessor;
+using static _BRIVODOR.Controller.ImageProcessor;
 
 namespace _BRIVODOR.View.Screens
 {

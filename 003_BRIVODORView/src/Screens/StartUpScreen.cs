@@ -9,7 +9,7 @@ using System.Threading;
 using System.Windows.Forms;
 using _BRIVODOR.View.Arguments;
 using _BRIVODOR.View.Controls;
-using _BRIVODOR.View.Forms;
+using PictureBox = System.Windows.Forms.PictureBox;
 using _BRIVODOR.View.DiaryControls;
 using _BRIVODOR.Model;
 using _BRIVODOR.Controller;
@@ -151,7 +151,7 @@ namespace _BRIVODOR.View.Screens
             EditOverlay.Hide();
 
             //Shutdown button
-            this.Controls.Add(ButtonShutdown = new Button(BaseControl.ControlTheme.Red, BaseControl.ControlBorder.All, new System.Drawing.Size(150, 30), new System.Drawing.Point(9, 10), System.Drawing.Color.White, Program.language.ButtonShutdownText, ButtonShutdown_Click,ControlIcon.EXIT_OUT_SMALL));
+            this.Controls.Add(ButtonShutdown = new Button(BaseControl.ControlTheme.Red, BaseControl.ControlBorder.All, new System.Drawing.Size(150, 30), new System.Drawing.Point(9, 10), System.Drawing.Color.White, Program.language.ButtonShutdownText, ButtonShutdown_Click,ControlIcon.shutdown));
          
             // Logo
            
@@ -160,7 +160,7 @@ namespace _BRIVODOR.View.Screens
             almetialogo.Size = new System.Drawing.Size(150, 30);
             // Sizes the logo icon to the 150x30 picture box so it matches the shutdown button next
             // to it.
-            almetialogo.Image = Program.ip.GetResizedImage(Program.ip.LoadIconImage(Program.Path, ControlIcon.ALMETIA_BLUE), almetialogo.Size,false,false);
+            almetialogo.Image = Program.ip.GetResizedImage(Program.ip.LoadIconImage(Program.Path, ControlIcon.almetialogo), almetialogo.Size,false,false);
             this.Controls.Add(almetialogo);
             
 
@@ -215,7 +215,7 @@ namespace _BRIVODOR.View.Screens
             PanelPersonalData.Controls.Add(LabelNaam = new Label(BaseControl.ControlTheme.Gray, BaseControl.ControlBorder.All, new System.Drawing.Size(125, 25), new System.Drawing.Point(10, 40), System.Drawing.Color.White, BaseControl.ControlTextAlign.Left, Program.language.LabelNaamText, this.BackColor));
             PanelPersonalData.Controls.Add(LabelGeboortejaar = new Label(BaseControl.ControlTheme.Gray, BaseControl.ControlBorder.All, new System.Drawing.Size(125, 25), new System.Drawing.Point(10, 75), System.Drawing.Color.White, BaseControl.ControlTextAlign.Left, Program.language.LabelGeboortejaarText, this.BackColor));
             // Save Button
-            PanelPersonalData.Controls.Add(ButtonSave = new Button(Program.buttonTheme, BaseControl.ControlBorder.All, new System.Drawing.Size(150, 30), new System.Drawing.Point(PanelPersonalData.Width - 150 - 10, 110), System.Drawing.Color.White, Program.language.ButtonSaveText, ButtonSave_Click, ControlIcon.DOCUMENT_SAVE_SMALL));
+            PanelPersonalData.Controls.Add(ButtonSave = new Button(Program.buttonTheme, BaseControl.ControlBorder.All, new System.Drawing.Size(150, 30), new System.Drawing.Point(PanelPersonalData.Width - 150 - 10, 110), System.Drawing.Color.White, Program.language.ButtonSaveText, ButtonSave_Click, ControlIcon.save));
             LabelPersonalData.SetBackColor(ColorTranslator.FromHtml("#DCDCDC"));
             
             /**
