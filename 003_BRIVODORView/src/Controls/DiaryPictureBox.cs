@@ -25,6 +25,7 @@ namespace _BRIVODOR.View.Controls
 
         public DiaryPictureBox()
         {
+            this.SetStyle(ControlStyles.SupportsTransparentBackColor, true);
             this.BackColor = Color.Transparent;
         }
        

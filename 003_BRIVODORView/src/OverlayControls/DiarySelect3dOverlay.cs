@@ -148,7 +148,7 @@ namespace _BRIVODOR.View.OverlayControls
             // Only the file name is stored; deletebutton_Click rebuilds the full path.
             deletebutton.Tag = file.Name;
             deletebutton.Click += new EventHandler(this.deletebutton_Click);
-            deletebutton.Image = System.Drawing.Image.FromFile(Program.Path + "\\Icons\\removeicon.png");
+            deletebutton.Image = Program.ip.LoadImage(Program.Path + "\\Icons\\removeicon.png");
             // At x 160 on a 200 px tile, the 30 px icon sits 10 px in from the top-right corner.
             deletebutton.Location = new Point(160, 10);
 

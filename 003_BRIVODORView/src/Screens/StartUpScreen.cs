@@ -131,8 +131,8 @@ namespace _BRIVODOR.View.Screens
             }
             else
             {
-                DateScrollerTo.SetCurrentDate(DateTime.Now, true);
-                DateScrollerFrom.SetCurrentDate(DateTime.Now, true);
+                DateScrollerTo.SetCurrentDate(DateTime.Today, true);
+                DateScrollerFrom.SetCurrentDate(DateTime.Today, true);
             }
             // The period and session lists can be null before anything is saved; the repeaters are
             // only filled when data exists.
