@@ -27,7 +27,7 @@ namespace _BRIVODOR.Controller {
 
                         // The thumbnail is named after the full file name plus ".jpg", for example
                         // "world1.dat" becomes "world1.dat.jpg".
-                        newImage = Image.FromFile(savePath + @"\brivodor\save\editor\thumb\" + fileInfo.Name + ".jpg");
+                        newImage = new ImageProcessor().LoadImage(savePath + @"\brivodor\save\editor\thumb\" + fileInfo.Name + ".jpg");
                     }
                     catch {
                         // A 1x1 bitmap stands in for a missing or unreadable thumbnail, so every

@@ -94,8 +94,8 @@ namespace _BRIVODOR.Controller
             Image bm;
             try
             {
-                // Image.FromFile keeps the file locked until the returned image is disposed.
-                bm = Image.FromFile(path);
+                // Read through System.IO, which takes the backslash paths under Mono as well.
+                bm = Image.FromStream(new System.IO.MemoryStream(System.IO.File.ReadAllBytes(path)));
             }
             catch(Exception e)
             {
