@@ -1,0 +1,116 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using _BRIVODOR.Model;
+using _BRIVODOR.View;
+using _BRIVODOR.View.Screens;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace BRIVODOR.Tests
+{
+    /// <summary>
+    /// Joins the program's parts as Program.Main does after the version choice, with the save
+    /// folder in a fresh temporary folder; the tests share it, one at a time.
+    /// </summary>
+    static class App
+    {
+        public static string SaveFolder;
+
+        public static void Start()
+        {
+            if (Program.startupscreen == null)
+            {
+                SaveFolder = NewFolder();
+                Program.config = Program.cp.ReadConfigFromFile(Program.appPath);
+                Program.config.SavePath = SaveFolder;
+                Program.language = Program.lp.ReadLanguageFromFile(Program.config.Language);
+                Program.config.Sessions = Program.language.SessionNames.Count();
+                Program.sessions = Program.sp.MakeSessions(Program.language.SessionNames);
+                Program.user = Program.up.GetUser(Program.config.SavePath);
+                Program.startupscreen = new StartupScreen();
+                Program.diaryscreen = new DiaryScreen();
+                Program.backScreen = new BackScreen();
+                Program.helpScreen = new HelpScreen(Program.Path);
+            }
+            Program.user = new User();
+            Program.SwitchToStartScreen();
+        }
+
+        /// <summary>
+        /// A new user with one period, opened in the DiaryScreen as a click on it does.
+        /// </summary>
+        public static DiaryScreen OpenPeriod()
+        {
+            Start();
+            Program.user.add(new TimePeriod(DateTime.Today, DateTime.Today, "Holiday", new List<DiaryDay>()));
+            Program.user.ActivePeriod = 0;
+            Program.SwitchToDiaryScreen();
+            return Program.diaryscreen;
+        }
+
+        public static string NewFolder()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "brivodor-test-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            return folder;
+        }
+
+        public static object Call(object target, string method, params object[] args)
+        {
+            try
+            {
+                return target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(target, args);
+            }
+            catch (TargetInvocationException e)
+            {
+                throw e.InnerException;
+            }
+        }
+
+        public static T Field<T>(object target, string name)
+        {
+            return (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(target);
+        }
+
+        /// <summary>
+        /// Runs the action and answers each modal dialog it opens (message boxes, file and folder
+        /// dialogs) with the answer, after letting prepare fill it in; returns the texts shown.
+        /// </summary>
+        public static List<string> Answer(DialogResult answer, Action action, Action<Form> prepare = null)
+        {
+            List<string> texts = new List<string>();
+            Timer timer = new Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+                {
+                    FieldInfo text = form.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
+                    texts.Add(text != null ? (string)text.GetValue(form) : form.Text);
+                    prepare?.Invoke(form);
+                    form.DialogResult = answer;
+                }
+            };
+            timer.Start();
+            try { action(); }
+            finally { timer.Dispose(); }
+            return texts;
+        }
+
+        /// <summary>
+        /// Waits for the background save thread to write save.xml.
+        /// </summary>
+        public static string WaitForSave(DateTime after)
+        {
+            string file = Path.Combine(SaveFolder, "brivodor", "save", "save.xml");
+            for (int i = 0; i < 100 && !(File.Exists(file) && File.GetLastWriteTimeUtc(file) >= after); i++)
+                System.Threading.Thread.Sleep(100);
+            System.Threading.Thread.Sleep(300);
+            return file;
+        }
+    }
+}
