@@ -23,6 +23,8 @@ namespace BRIVODOR.Tests
 
         public static void Start()
         {
+            // Lets the timers of the last switch between screens run while its user is still there.
+            Pump();
             if (Program.startupscreen == null)
             {
                 SaveFolder = NewFolder();
@@ -50,7 +52,21 @@ namespace BRIVODOR.Tests
             Program.user.add(new TimePeriod(DateTime.Today, DateTime.Today, "Holiday", new List<DiaryDay>()));
             Program.user.ActivePeriod = 0;
             Program.SwitchToDiaryScreen();
+            Pump();
             return Program.diaryscreen;
+        }
+
+        /// <summary>
+        /// Runs the message loop for a while, so the program's timers tick.
+        /// </summary>
+        public static void Pump(int milliseconds = 400)
+        {
+            DateTime end = DateTime.Now.AddMilliseconds(milliseconds);
+            while (DateTime.Now < end)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(20);
+            }
         }
 
         public static string NewFolder()
@@ -79,9 +95,10 @@ namespace BRIVODOR.Tests
 
         /// <summary>
         /// Runs the action and answers each modal dialog it opens (message boxes, file and folder
-        /// dialogs) with the answer, after letting prepare fill it in; returns the texts shown.
+        /// dialogs) with the answer, after letting fill fill in a file or folder dialog; returns the
+        /// texts shown.
         /// </summary>
-        public static List<string> Answer(DialogResult answer, Action action, Action<Form> prepare = null)
+        public static List<string> Answer(DialogResult answer, Action action, Action<CommonDialog> fill = null)
         {
             List<string> texts = new List<string>();
             Timer timer = new Timer { Interval = 100 };
@@ -90,8 +107,9 @@ namespace BRIVODOR.Tests
                 foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
                 {
                     FieldInfo text = form.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
+                    FieldInfo owner = form.GetType().GetField("owner", BindingFlags.Instance | BindingFlags.NonPublic);
                     texts.Add(text != null ? (string)text.GetValue(form) : form.Text);
-                    prepare?.Invoke(form);
+                    if (owner != null && fill != null) fill((CommonDialog)owner.GetValue(form));
                     form.DialogResult = answer;
                 }
             };
