@@ -6,6 +6,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using _BRIVODOR.Model;
 using _BRIVODOR.View;
+using _BRIVODOR.View.DiaryControls;
 using _BRIVODOR.View.Screens;
 using Xunit;
 
@@ -46,10 +47,10 @@ namespace BRIVODOR.Tests
         /// <summary>
         /// A new user with one period, opened in the DiaryScreen as a click on it does.
         /// </summary>
-        public static DiaryScreen OpenPeriod()
+        public static DiaryScreen OpenPeriod(DateTime from, DateTime to)
         {
             Start();
-            Program.user.add(new TimePeriod(DateTime.Today, DateTime.Today, "Holiday", new List<DiaryDay>()));
+            Program.user.add(new TimePeriod(from, to, "Holiday", new List<DiaryDay>()));
             Program.user.ActivePeriod = 0;
             Program.SwitchToDiaryScreen();
             Pump();
@@ -67,6 +68,26 @@ namespace BRIVODOR.Tests
                 Application.DoEvents();
                 System.Threading.Thread.Sleep(20);
             }
+        }
+
+        /// <summary>
+        /// The diary items on the panel of a DiaryScreen or of the Notepad.
+        /// </summary>
+        public static List<DiaryContainer> Items(Control screen)
+        {
+            return Field<Control>(screen, "DiaryControlsPanel").Controls.OfType<DiaryContainer>().ToList();
+        }
+
+        public static string ImageFile()
+        {
+            string file = Path.Combine(NewFolder(), "photo.png");
+            using (System.Drawing.Bitmap bitmap = new System.Drawing.Bitmap(64, 48))
+            {
+                using (System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(bitmap))
+                    g.Clear(System.Drawing.Color.Red);
+                bitmap.Save(file, System.Drawing.Imaging.ImageFormat.Png);
+            }
+            return file;
         }
 
         public static string NewFolder()
