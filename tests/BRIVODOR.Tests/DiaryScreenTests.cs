@@ -36,8 +36,9 @@ namespace BRIVODOR.Tests
 
         private DiaryTextControl AddText(string text)
         {
+            var before = App.Items(screen);
             App.Call(screen, "ButtonText_Click", null, EventArgs.Empty);
-            DiaryTextControl item = (DiaryTextControl)App.Items(screen).Last();
+            DiaryTextControl item = (DiaryTextControl)App.Items(screen).Except(before).Single();
             item.EditButton_Click(null, EventArgs.Empty);
             DiaryTextOverlay overlay = Overlay<DiaryTextOverlay>();
             App.Field<System.Windows.Forms.TextBox>(overlay, "EditTextTextbox").Text = text;

@@ -203,7 +203,9 @@ namespace _BRIVODOR.View.OverlayControls
                     {
                         using (var img = Program.ip.LoadImage(file))
                         {
-                            img.Save(path.Replace(".brivodor", ".jpg"), System.Drawing.Imaging.ImageFormat.Jpeg);
+                            // Saved through System.IO, which takes the backslash path under Mono as well.
+                            using (var beside = System.IO.File.Create(path.Replace(".brivodor", ".jpg")))
+                                img.Save(beside, System.Drawing.Imaging.ImageFormat.Jpeg);
 
                             // Parent is expected to be a DiaryScreen or a DiaryCommonDeskspace.
                             // Any other type fails the cast, and the outer catch ends the
