@@ -4,14 +4,14 @@
 set -uo pipefail
 cd "$(dirname "$0")/.."
 dotnet build BRIVODOR.sln -nologo -v q || exit 1
-display=:$((90 + RANDOM % 9))
+n=90; while [ -e /tmp/.X$n-lock ]; do n=$((n + 1)); done; display=:$n
 Xvfb "$display" -screen 0 1280x800x24 >/dev/null 2>&1 &
 xvfb=$!
 trap 'kill $xvfb 2>/dev/null' EXIT
 sleep 2
 out=$(mktemp)
 cd tests/BRIVODOR.Tests/bin/Debug
-DISPLAY=$display MONO_IOMAP=all XDG_CONFIG_HOME=$(mktemp -d) \
+DISPLAY=$display MONO_IOMAP=all MONO_WINFORMS_XIM_STYLE=disabled XDG_CONFIG_HOME=$(mktemp -d) \
   timeout 1200 mono xunit.console.exe BRIVODOR.Tests.dll -noappdomain -noshadow -xml "$out" "$@"
 status=$?
 total=$(grep -o 'total="[0-9]*"' "$out" | head -1 | grep -o '[0-9]*')

@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using _BRIVODOR.Model;
 using _BRIVODOR.View;
 using _BRIVODOR.View.DiaryControls;
+using _BRIVODOR.View.OverlayControls;
 using _BRIVODOR.View.Screens;
 using Xunit;
 
@@ -26,9 +27,9 @@ namespace BRIVODOR.Tests
         {
             // Lets the timers of the last switch between screens run while its user is still there.
             Pump();
-            if (Program.startupscreen == null)
+            if (Program.startupscreen == null || new Form[] { Program.startupscreen, Program.diaryscreen, Program.backScreen, Program.helpScreen }.Any(f => f.IsDisposed))
             {
-                SaveFolder = NewFolder();
+                SaveFolder = SaveFolder ?? NewFolder();
                 Program.config = Program.cp.ReadConfigFromFile(Program.appPath);
                 Program.config.SavePath = SaveFolder;
                 Program.language = Program.lp.ReadLanguageFromFile(Program.config.Language);
@@ -68,6 +69,7 @@ namespace BRIVODOR.Tests
                 Application.DoEvents();
                 System.Threading.Thread.Sleep(20);
             }
+            Settle();
         }
 
         /// <summary>
@@ -99,6 +101,7 @@ namespace BRIVODOR.Tests
 
         public static object Call(object target, string method, params object[] args)
         {
+            Settle();
             try
             {
                 return target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(target, args);
@@ -107,6 +110,30 @@ namespace BRIVODOR.Tests
             {
                 throw e.InnerException;
             }
+            finally { Settle(); }
+        }
+
+        /// <summary>
+        /// Waits until the loading notice that the last step showed on its own UI thread is gone,
+        /// then ends that thread, whose message loop would run on: under Mono's X11 driver every
+        /// further UI thread makes a crash or a deadlock between threads more likely.
+        /// </summary>
+        public static void Settle()
+        {
+            System.Threading.Thread notice = DiaryLoadOverlay.SaveScreenThread;
+            if (notice == null || !notice.IsAlive) return;
+            for (int i = 0; i < 250 && (DiaryLoadOverlay.saveform == null || !DiaryLoadOverlay.saveform.IsDisposed); i++)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(20);
+            }
+            notice.Abort();
+            notice.Join(5000);
+        }
+
+        public static T StaticField<T>(Type type, string name)
+        {
+            return (T)type.GetField(name, BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public).GetValue(null);
         }
 
         public static T Field<T>(object target, string name)
@@ -134,9 +161,10 @@ namespace BRIVODOR.Tests
                     form.DialogResult = answer;
                 }
             };
+            Settle();
             timer.Start();
             try { action(); }
-            finally { timer.Dispose(); }
+            finally { timer.Dispose(); Settle(); }
             return texts;
         }
 
