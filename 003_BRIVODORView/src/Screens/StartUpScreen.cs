@@ -695,7 +695,7 @@ namespace _BRIVODOR.View.Screens
                 try
                 {
                     // The restart picks up the new language, which is read only at startup.
-                    Process.Start(Application.StartupPath + "\\BRIVODOR.View.exe");
+                    Process.Start(System.IO.Path.Combine(Application.StartupPath, "BRIVODOR.View.exe"));
                 }
                 catch { }
             }
