@@ -184,7 +184,7 @@ namespace BRIVODOR.Tests
         }
 
         [Fact]
-        public void DiaryItemsGetRoundedRegions()
+        public void WindowsCallsGiveRoundedRegionsAndTheStartScreen()
         {
             Region region = Region.FromHrgn(Program.CreateRoundRectRgn(0, 0, 100, 50, 20, 20));
             Assert.True(region.IsVisible(50, 25));
@@ -193,6 +193,8 @@ namespace BRIVODOR.Tests
             Assert.False(region.IsVisible(98, 48));
 
             App.Start();
+            // The start screen hides the taskbar through user32, which the stand-in maps.
+            using (new _BRIVODOR.View.Screens.StartupScreen()) { }
             DiaryTextControl item = new DiaryTextControl(null, null, new DiaryObject("", 0, 0, 150, 150, 0, "text", ""));
             Assert.True(item.Region.IsVisible(75, 80));
             Assert.False(item.Region.IsVisible(0, 0));
