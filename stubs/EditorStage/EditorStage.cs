@@ -1,7 +1,7 @@
 // Stand-in for the external 3D world editor (Editor/editor_stage.exe): there is no editor here, so
-// it takes the world's file name from its argument (from the five-digit id on), writes the world file
-// into the editor folder if it is new, draws the scene's thumbnail into thumb\<file name>.jpg and one
-// snapshot of the scene into the editor folder, and exits.
+// it takes the world's path from its argument (its file name from the five-digit id on), writes the
+// world file there if it is new, draws the scene's thumbnail into thumb\<file name>.jpg beside it and
+// one snapshot of the scene into the application-data editor folder, and exits.
 using System;
 using System.Drawing;
 using System.Drawing.Imaging;
@@ -19,8 +19,11 @@ static class EditorStage
             return 1;
         }
         string file = name.Value;
-        string folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "brivodor", "save", "editor");
+        // The program writes the path with backslashes; here either separator ends the folder.
+        string folder = args[0].Substring(0, name.Index).TrimEnd('/', '\\').Replace('\\', Path.DirectorySeparatorChar);
+        string snapshots = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "brivodor", "save", "editor");
         Directory.CreateDirectory(Path.Combine(folder, "thumb"));
+        Directory.CreateDirectory(snapshots);
 
         string world = Path.Combine(folder, file);
         if (!File.Exists(world))
@@ -29,7 +32,7 @@ static class EditorStage
         using (Bitmap scene = DrawScene(file.Substring(6).Replace("_", " ")))
         {
             scene.Save(Path.Combine(folder, "thumb", file + ".jpg"), ImageFormat.Jpeg);
-            scene.Save(Path.Combine(folder, "snapshot-" + DateTime.Now.Ticks + ".jpg"), ImageFormat.Jpeg);
+            scene.Save(Path.Combine(snapshots, "snapshot-" + DateTime.Now.Ticks + ".jpg"), ImageFormat.Jpeg);
         }
         return 0;
     }

@@ -114,21 +114,16 @@ namespace BRIVODOR.Tests
         }
 
         /// <summary>
-        /// Waits until the loading notice that the last step showed on its own UI thread is gone,
-        /// then ends that thread, whose message loop would run on: under Mono's X11 driver every
-        /// further UI thread makes a crash or a deadlock between threads more likely.
+        /// Waits until the loading notice that the last step showed is gone: its timer ticks in the
+        /// test thread's message loop.
         /// </summary>
         public static void Settle()
         {
-            System.Threading.Thread notice = DiaryLoadOverlay.SaveScreenThread;
-            if (notice == null || !notice.IsAlive) return;
-            for (int i = 0; i < 250 && (DiaryLoadOverlay.saveform == null || !DiaryLoadOverlay.saveform.IsDisposed); i++)
+            for (int i = 0; i < 250 && DiaryLoadOverlay.saveform != null && !DiaryLoadOverlay.saveform.IsDisposed; i++)
             {
                 Application.DoEvents();
                 System.Threading.Thread.Sleep(20);
             }
-            notice.Abort();
-            notice.Join(5000);
         }
 
         public static T StaticField<T>(Type type, string name)

@@ -210,33 +210,33 @@ namespace BRIVODOR.Tests
         }
 
         [Fact]
-        public void EditorWorldIsAddedReopenedAndDeleted()
+        public void EditorWorldIsAddedReopenedAndDeletedInTheChosenFolder()
         {
-            // The editor and the list use the application data folder: the home choice.
-            Program.config.SavePath = Program.appPath;
-            try
-            {
-                App.Call(screen, "ButtonEditor_Click", null, EventArgs.Empty);
-                DiarySelect3dOverlay overlay = Overlay<DiarySelect3dOverlay>();
-                var worlds = App.Field<System.Collections.Generic.List<Control>>(overlay, "worldeditorcontrols");
-                Assert.Equal(new[] { "No world name has been entered!" }, App.Answer(DialogResult.OK, () => App.Call(overlay, "Select3dEditButton_Click", null, EventArgs.Empty)));
+            string editor = Path.Combine(App.SaveFolder, "brivodor", "save", "editor");
+            App.Call(screen, "ButtonEditor_Click", null, EventArgs.Empty);
+            DiarySelect3dOverlay overlay = Overlay<DiarySelect3dOverlay>();
+            var worlds = App.Field<System.Collections.Generic.List<Control>>(overlay, "worldeditorcontrols");
+            Assert.Equal(new[] { "No world name has been entered!" }, App.Answer(DialogResult.OK, () => App.Call(overlay, "Select3dEditButton_Click", null, EventArgs.Empty)));
 
-                App.Field<System.Windows.Forms.TextBox>(overlay, "AddWorldTextBox").Text = "My World";
-                App.Call(overlay, "Select3dEditButton_Click", null, EventArgs.Empty);
-                DiaryObject snapshot = Assert.Single(Today().Objects);
-                Assert.Equal("viz", snapshot.Comment);
-                Color sky = ((Bitmap)snapshot.Image).GetPixel(snapshot.Image.Width - 5, 5);
-                Assert.True(sky.B > 200 && sky.R < 160, "the editor's scene: " + sky);
-                Control world = Assert.Single(worlds);
+            App.Field<System.Windows.Forms.TextBox>(overlay, "AddWorldTextBox").Text = "My World";
+            App.Call(overlay, "Select3dEditButton_Click", null, EventArgs.Empty);
+            DiaryObject snapshot = Assert.Single(Today().Objects);
+            Assert.Equal("viz", snapshot.Comment);
+            Color sky = ((Bitmap)snapshot.Image).GetPixel(snapshot.Image.Width - 5, 5);
+            Assert.True(sky.B > 200 && sky.R < 160, "the editor's scene: " + sky);
+            Control world = Assert.Single(worlds);
+            Assert.Matches(@"^\d{5}-My_World$", Path.GetFileName(Assert.Single(Directory.GetFiles(editor))));
+            Assert.Single(Directory.GetFiles(Path.Combine(editor, "thumb")));
+            Color thumbSky = ((Bitmap)((_BRIVODOR.View.Controls.DiaryPictureBox)world).Image).GetPixel(195, 100);
+            Assert.True(thumbSky.B > 200 && thumbSky.R < 160, "the world's thumbnail: " + thumbSky);
 
-                App.Call(overlay, "itemthumbnail_Click", world, EventArgs.Empty);
-                Assert.Equal(2, Today().Objects.Count);
-                Assert.Single(worlds);
+            App.Call(overlay, "itemthumbnail_Click", world, EventArgs.Empty);
+            Assert.Equal(2, Today().Objects.Count);
+            Assert.Single(worlds);
 
-                App.Answer(DialogResult.Yes, () => App.Call(overlay, "deletebutton_Click", worlds[0].Controls[0], EventArgs.Empty));
-                Assert.Empty(worlds);
-            }
-            finally { Program.config.SavePath = App.SaveFolder; }
+            App.Answer(DialogResult.Yes, () => App.Call(overlay, "deletebutton_Click", worlds[0].Controls[0], EventArgs.Empty));
+            Assert.Empty(worlds);
+            Assert.Empty(Directory.GetFiles(editor, "*", SearchOption.AllDirectories));
         }
     }
 }

@@ -2,7 +2,6 @@ using System;
 using System.Threading;
 using _BRIVODOR.Controller;
 using _BRIVODOR.View;
-using _BRIVODOR.View.OverlayControls;
 using _BRIVODOR.View.Screens;
 using Xunit;
 
@@ -14,9 +13,6 @@ namespace BRIVODOR.Tests
         public void ShutDownStopsTheSaveThreadAndLeavesOnlyBackgroundThreads()
         {
             App.OpenPeriod(DateTime.Today, DateTime.Today);
-            new DiaryLoadOverlay();
-            Assert.True(DiaryLoadOverlay.SaveScreenThread.IsBackground);
-            App.Settle();
             UserProcessor up = Program.up;
             SaveScreen notice = null;
             try

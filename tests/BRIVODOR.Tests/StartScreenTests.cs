@@ -76,14 +76,22 @@ namespace BRIVODOR.Tests
             Assert.Equal(new[] { Program.language.MessageBdateErrorText }, shown);
             Assert.Equal(new DateTime(2000, 1, 1), Program.user.Birthdate);
 
-            App.Call(screen, "SetDateButton_Click", null, EventArgs.Empty);
-            App.Field<DateScroller>(screen, "DateScroller").SetCurrentDate(new DateTime(1980, 5, 3), true);
+            // A click on the disabled box goes to its parent, as under Mono: that opens the picker.
+            Control box = App.Field<_BRIVODOR.View.Controls.TextBox>(screen, "TextboxGeboortejaar");
+            DateScroller picker = App.Field<DateScroller>(screen, "DateScroller");
+            App.Call(box.Parent, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, 100, 10, 0));
+            picker.SetCurrentDate(new DateTime(1980, 5, 3), true);
             shown = App.Answer(DialogResult.OK, () => App.Call(screen, "SaveDateButton_Click", null, EventArgs.Empty));
 
             Assert.Equal(new[] { Program.language.MessageSaveConfirmText }, shown);
             Assert.Equal("Anna", Program.user.Name);
             Assert.Equal(new DateTime(1980, 5, 3), Program.user.Birthdate);
-            Assert.Equal("03-05-1980", App.Field<_BRIVODOR.View.Controls.TextBox>(screen, "TextboxGeboortejaar").Text);
+            Assert.Equal("03-05-1980", box.Text);
+
+            // Opened again, the picker starts at the saved date.
+            picker.SetCurrentDate(new DateTime(1990, 1, 1), true);
+            App.Call(box.Parent, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, 100, 10, 0));
+            Assert.Equal(new DateTime(1980, 5, 3), picker.GetCurrentDate());
         }
 
         private CheckBox[] SessionBoxes()

@@ -11,46 +11,36 @@ using System.Threading;
 namespace _BRIVODOR.View.OverlayControls
 {
     /// <summary>
-    /// Shows a maximized, borderless white form on its own UI thread, then removes it after about
-    /// half a second.
+    /// Shows a maximized, borderless white form on the thread that creates it (the UI thread),
+    /// then removes it after about half a second.
     /// </summary>
     public class DiaryLoadOverlay
     {
         /// <summary>
-        /// Both fields are static, so each new instance replaces the thread and form of the one
-        /// before.
+        /// The field is static, so each new instance replaces the form of the one before.
         /// </summary>
-        public static Thread SaveScreenThread;
         public static DiarySaveScreen saveform;
 
         public DiaryLoadOverlay()
         {
-            // The form and its timer are created inside this thread, so their messages are handled
-            // by the Application.Run below and the calling thread is not blocked.
-            SaveScreenThread = new Thread(new ThreadStart(() =>
-            {
-                saveform = new _BRIVODOR.View.Screens.DiarySaveScreen();
-                saveform.WindowState = FormWindowState.Maximized;
-                saveform.FormBorderStyle = FormBorderStyle.None;
-                saveform.BackColor = Color.White;
-                saveform.Show();
+            // The form and its timer belong to the calling thread, so their messages are handled
+            // by its message loop once the caller returns to it.
+            saveform = new _BRIVODOR.View.Screens.DiarySaveScreen();
+            saveform.WindowState = FormWindowState.Maximized;
+            saveform.FormBorderStyle = FormBorderStyle.None;
+            saveform.BackColor = Color.White;
+            saveform.Show();
 
-                System.Windows.Forms.Timer t = new System.Windows.Forms.Timer();
-                t.Tick += new EventHandler(t_Tick);
-                t.Interval = 500;
-                t.Enabled = true;
-                t.Start();
-
-                // This message loop has no main form, so disposing saveform does not end it.
-                Application.Run();
-            }));
-            SaveScreenThread.IsBackground = true;
-            SaveScreenThread.Start();
+            System.Windows.Forms.Timer t = new System.Windows.Forms.Timer();
+            t.Tick += new EventHandler(t_Tick);
+            t.Interval = 500;
+            t.Enabled = true;
+            t.Start();
         }
 
         /// <summary>
-        /// Runs on the overlay thread, because a Windows Forms timer ticks on the thread that
-        /// created it. Stopping and disposing the timer here makes it fire only once.
+        /// Runs on the thread that created the timer, as a Windows Forms timer does. Stopping and
+        /// disposing the timer here makes it fire only once.
         /// </summary>
         static void t_Tick(object sender, EventArgs e)
         {

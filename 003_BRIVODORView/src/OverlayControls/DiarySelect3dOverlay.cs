@@ -165,11 +165,11 @@ namespace _BRIVODOR.View.OverlayControls
             {
                 try
                 {
-                    // Removes the world file and its "<name>.jpg" thumbnail. Errors are ignored
-                    // and the list is reloaded either way.
+                    // Removes the world file and its "<name>.jpg" thumbnail where LoadEditorWorlds
+                    // lists them. Errors are ignored and the list is reloaded either way.
                     string filename = (string)((System.Windows.Forms.PictureBox)sender).Tag;
-                    if (System.IO.File.Exists(Program.appPath + "\\brivodor\\save\\editor\\" + filename)) { System.IO.File.Delete(Program.appPath + "\\brivodor\\save\\editor\\" + filename); }
-                    if (System.IO.File.Exists(Program.appPath + "\\brivodor\\save\\editor\\thumb\\" + filename + ".jpg")) { System.IO.File.Delete(Program.appPath + "\\brivodor\\save\\editor\\thumb\\" + filename + ".jpg"); }
+                    if (System.IO.File.Exists(Program.config.SavePath + "\\brivodor\\save\\editor\\" + filename)) { System.IO.File.Delete(Program.config.SavePath + "\\brivodor\\save\\editor\\" + filename); }
+                    if (System.IO.File.Exists(Program.config.SavePath + "\\brivodor\\save\\editor\\thumb\\" + filename + ".jpg")) { System.IO.File.Delete(Program.config.SavePath + "\\brivodor\\save\\editor\\thumb\\" + filename + ".jpg"); }
                 }
                 catch { }
                 this.LoadEditorWorlds();
@@ -187,7 +187,7 @@ namespace _BRIVODOR.View.OverlayControls
             try
             {
                 System.Diagnostics.Process process = new System.Diagnostics.Process();
-                process.StartInfo = new System.Diagnostics.ProcessStartInfo(Program.Path + "/Editor/editor_stage.exe", path);
+                process.StartInfo = new System.Diagnostics.ProcessStartInfo(Program.Path + "/Editor/editor_stage.exe", "\"" + path + "\"");
                 process.Start();
                 // Blocks until the editor closes, so its snapshots are complete before the folder
                 // is scanned.

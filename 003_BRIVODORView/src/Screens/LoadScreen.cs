@@ -89,6 +89,8 @@ namespace _BRIVODOR.View.Screens
                 t.Start();
 
                 Application.Run(loadscreen);
+                // The white screen behind the splash belongs to this thread as well.
+                back.Close();
             }));
 
             LoadScreenThread.IsBackground = true;

@@ -195,21 +195,22 @@ namespace _BRIVODOR.View.Screens
             // Textbox for bday
             // Textbox for bday wrapper to provide on-click event
             PanelPersonalData.Controls.Add(TextboxGeboortejaarWrapper = new Panel(BaseControl.ControlTheme.Manual, BaseControl.ControlBorder.All, new System.Drawing.Size(335+Program.widthoffset/2, 25), new System.Drawing.Point(PanelPersonalData.Width - (345+Program.widthoffset/2), 75), System.Drawing.Color.White));
-            // The birth-date textbox is disabled, so the click is taken on its wrapper instead and
-            // opens the date picker; MouseUp is bound to a handler named MouseDown.
+            // The birth-date textbox is disabled and a child of its wrapper, so the click is taken
+            // on the wrapper instead and opens the date picker; MouseUp is bound to a handler named
+            // MouseDown.
             TextboxGeboortejaarWrapper.MouseUp += new System.Windows.Forms.MouseEventHandler(this.TextboxGeboortejaar_MouseDown);
             // Textbox in wrapper
             TextboxGeboortejaar = new Controls.TextBox();
             TextboxGeboortejaar.BackColor = System.Drawing.Color.White;
             TextboxGeboortejaar.Font = new System.Drawing.Font("Arial", 10F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             TextboxGeboortejaar.Size = new System.Drawing.Size(315+Program.widthoffset/2, 25);
-            TextboxGeboortejaar.Location = new System.Drawing.Point(PanelPersonalData.Width - (335+Program.widthoffset/2), 81);
+            TextboxGeboortejaar.Location = new System.Drawing.Point(10, 6);
             TextboxGeboortejaar.BorderStyle = System.Windows.Forms.BorderStyle.None;
             TextboxGeboortejaar.Text = Program.language.TextBoxGeboortejaarText;
             // Disabled so the birth date can only be changed through the date picker, which keeps
             // bdateSelected and the text in step.
             TextboxGeboortejaar.Enabled = false;
-            PanelPersonalData.Controls.Add(TextboxGeboortejaar);
+            TextboxGeboortejaarWrapper.Controls.Add(TextboxGeboortejaar);
             TextboxGeboortejaar.BringToFront();
             PanelPersonalData.Controls.Add(LabelPersonalData = new Label(BaseControl.ControlTheme.Gray, BaseControl.ControlBorder.Top, new System.Drawing.Size(485+Program.widthoffset/2, 30), new System.Drawing.Point(0, 0), System.Drawing.Color.White, BaseControl.ControlTextAlign.Left, Program.language.LabelPersonalDataText, this.BackColor));
             PanelPersonalData.Controls.Add(LabelNaam = new Label(BaseControl.ControlTheme.Gray, BaseControl.ControlBorder.All, new System.Drawing.Size(125, 25), new System.Drawing.Point(10, 40), System.Drawing.Color.White, BaseControl.ControlTextAlign.Left, Program.language.LabelNaamText, this.BackColor));
