@@ -224,6 +224,10 @@ namespace BRIVODOR.Tests
             Assert.Equal("viz", snapshot.Comment);
             Color sky = ((Bitmap)snapshot.Image).GetPixel(snapshot.Image.Width - 5, 5);
             Assert.True(sky.B > 200 && sky.R < 160, "the editor's scene: " + sky);
+            App.Call(App.Items(screen).Single(), "FullscreenButton_Click", null, EventArgs.Empty);
+            DiaryImageOverlay view = Overlay<DiaryImageOverlay>();
+            Assert.Same(snapshot.Image, App.Field<PictureBox>(view, "ImageFullscreenPictureBox").Image);
+            App.Call(view, "ImageFullscreenCancelButton_Click", null, EventArgs.Empty);
             Control world = Assert.Single(worlds);
             Assert.Matches(@"^\d{5}-My_World$", Path.GetFileName(Assert.Single(Directory.GetFiles(editor))));
             Assert.Single(Directory.GetFiles(Path.Combine(editor, "thumb")));

@@ -213,11 +213,11 @@ namespace _BRIVODOR.View.OverlayControls
                             // snapshot resized against the primary screen bounds.
                             if (parent.GetType() == typeof(_BRIVODOR.View.Screens.DiaryScreen))
                             {
-                                ((_BRIVODOR.View.Screens.DiaryScreen)parent).AddDiaryControl(new DiaryImageControl(new DiaryObject(Guid.NewGuid().ToString(), 0, 0, 150, 150, 0, "image", "viz", Program.ip.GetResizedImage(img, new Size(Screen.PrimaryScreen.Bounds.Width, Screen.PrimaryScreen.Bounds.Height), false, false)), new EventHandler(((_BRIVODOR.View.Screens.DiaryScreen)parent).RemoveTextEditor), new EventHandler(((_BRIVODOR.View.Screens.DiaryScreen)parent).ShowYoutubeFullscreen)));
+                                ((_BRIVODOR.View.Screens.DiaryScreen)parent).AddDiaryControl(new DiaryImageControl(new DiaryObject(Guid.NewGuid().ToString(), 0, 0, 150, 150, 0, "image", "viz", Program.ip.GetResizedImage(img, new Size(Screen.PrimaryScreen.Bounds.Width, Screen.PrimaryScreen.Bounds.Height), false, false)), new EventHandler(((_BRIVODOR.View.Screens.DiaryScreen)parent).RemoveTextEditor), new EventHandler(((_BRIVODOR.View.Screens.DiaryScreen)parent).ShowImageFullscreen)));
                             }
                             else
                             {
-                                ((DiaryCommonDeskspace)parent).AddDiaryControl(new DiaryImageControl(new DiaryObject(Guid.NewGuid().ToString(), 0, 0, 150, 150, 0, "image", "viz", Program.ip.GetResizedImage(img, new Size(Screen.PrimaryScreen.Bounds.Width, Screen.PrimaryScreen.Bounds.Height), false, false)), new EventHandler(((DiaryCommonDeskspace)parent).RemoveTextEditor), new EventHandler(((DiaryCommonDeskspace)parent).ShowYoutubeFullscreen)));
+                                ((DiaryCommonDeskspace)parent).AddDiaryControl(new DiaryImageControl(new DiaryObject(Guid.NewGuid().ToString(), 0, 0, 150, 150, 0, "image", "viz", Program.ip.GetResizedImage(img, new Size(Screen.PrimaryScreen.Bounds.Width, Screen.PrimaryScreen.Bounds.Height), false, false)), new EventHandler(((DiaryCommonDeskspace)parent).RemoveTextEditor), new EventHandler(((DiaryCommonDeskspace)parent).ShowImageFullscreen)));
                             }
 
                             // The diary is saved after each inserted snapshot.
