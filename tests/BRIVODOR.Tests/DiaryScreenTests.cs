@@ -238,6 +238,8 @@ namespace BRIVODOR.Tests
             Assert.Equal(2, Today().Objects.Count);
             Assert.Single(worlds);
 
+            // The remove button shows a solid square on the thumbnail.
+            Assert.Equal(255, ((Bitmap)((PictureBox)worlds[0].Controls[0]).Image).GetPixel(15, 15).A);
             App.Answer(DialogResult.Yes, () => App.Call(overlay, "deletebutton_Click", worlds[0].Controls[0], EventArgs.Empty));
             Assert.Empty(worlds);
             Assert.Empty(Directory.GetFiles(editor, "*", SearchOption.AllDirectories));

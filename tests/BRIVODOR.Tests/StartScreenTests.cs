@@ -244,6 +244,9 @@ namespace BRIVODOR.Tests
             try
             {
                 Assert.True(Program.helpScreen.Visible);
+                // Whole on the screen, 20 px in from its right edge.
+                Assert.Equal(Screen.PrimaryScreen.WorkingArea.Width - 20, Program.helpScreen.Right);
+                Assert.True(Program.helpScreen.Left >= 0);
                 // Mono's WebBrowser has no engine and keeps no Url: the page it is given must exist.
                 Assert.True(File.Exists(Path.Combine(Program.Path, "Editor", "help", "English", "index.html")));
             }

@@ -61,8 +61,9 @@ namespace _BRIVODOR.View.Screens
             this.FormBorderStyle = FormBorderStyle.None;
             this.Size = new Size(width, height);
             // Placed 20 px in from the right edge of the back screen, level with the top of the
-            // start screen.
-            this.Location = new Point(Program.backScreen.Size.Width - width - 20, Program.startupscreen.Location.Y);
+            // start screen. The maximized back screen is as wide as the working area; its own Size
+            // can still be the default when this runs under Mono.
+            this.Location = new Point(Screen.PrimaryScreen.WorkingArea.Width - width - 20, Program.startupscreen.Location.Y);
             // Rounded corners with a radius of 20. They are rebuilt on every resize because the
             // region does not scale.
             Region = Region.FromHrgn(Program.CreateRoundRectRgn(0, 0, width, height, 20, 20));
