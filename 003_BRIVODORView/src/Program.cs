@@ -212,6 +212,7 @@ namespace _BRIVODOR.View
 
             // Message loop with no main form. Closing a screen does not end the application.
             Application.Run();
+            SaveScreen.CloseSaveScreen();
         }
 
         public static void SaveUser(bool saveZip)

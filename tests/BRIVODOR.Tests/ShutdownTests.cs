@@ -10,11 +10,10 @@ namespace BRIVODOR.Tests
     public class ShutdownTests
     {
         [Fact]
-        public void ShutDownStopsTheSaveThreadAndLeavesOnlyBackgroundThreads()
+        public void ShutDownStopsTheSaveThreadAndEndsTheNoticeThread()
         {
             App.OpenPeriod(DateTime.Today, DateTime.Today);
             UserProcessor up = Program.up;
-            SaveScreen notice = null;
             try
             {
                 // On a thread of its own: Application.Exit ends the message loops of the thread
@@ -23,18 +22,16 @@ namespace BRIVODOR.Tests
                 shutdown.Start();
                 Assert.True(shutdown.Join(5000));
                 Assert.True(up.savethread.Join(5000));
-                Assert.True(App.StaticField<Thread>(typeof(SaveScreen), "SaveScreenThread").IsBackground);
                 Assert.False(Program.startupscreen.Visible);
-                for (int i = 0; i < 100 && (notice == null || !notice.IsHandleCreated); i++)
-                {
-                    Thread.Sleep(50);
-                    notice = App.StaticField<SaveScreen>(typeof(SaveScreen), "savescreen");
-                }
+                // As Program.Main does once its message loop has ended: the notice is closed and
+                // its thread has ended before the process exits.
+                Thread notice = App.StaticField<Thread>(typeof(SaveScreen), "SaveScreenThread");
+                Assert.True(System.Threading.Tasks.Task.Run(() => SaveScreen.CloseSaveScreen()).Wait(10000));
+                Assert.False(notice.IsAlive);
             }
             finally
             {
                 Program.up = new UserProcessor();
-                if (notice != null && notice.IsHandleCreated) notice.Invoke((Action)notice.Close);
                 App.Pump();
             }
         }

@@ -88,14 +88,14 @@ namespace _BRIVODOR.View.Screens
         {
             try
             {
-                // Focus is passed on only for these two screens. For any other active screen the
-                // backdrop keeps focus.
+                // Only these two screens are activated (brought in front with the focus). For any
+                // other active screen the backdrop keeps focus.
                 if (Program.activescreen == Program.ActiveScreen.StartScreen || Program.activescreen == Program.ActiveScreen.DiaryScreen)
                 {
                     if (Program.activescreen == Program.ActiveScreen.StartScreen && Program.startupscreen != null)
-                        Program.startupscreen.Focus();
+                        Program.startupscreen.Activate();
                     else if (Program.activescreen == Program.ActiveScreen.DiaryScreen && Program.diaryscreen != null)
-                        Program.diaryscreen.Focus();
+                        Program.diaryscreen.Activate();
                 }
             }
             catch { }

@@ -57,6 +57,18 @@ namespace _BRIVODOR.View.Screens
             SaveScreenThread.IsBackground = true;
             SaveScreenThread.Start();
         }
+
+        /// <summary>
+        /// Closes the notice on its own thread and waits for that thread to end, so that no window
+        /// is still being made when the process exits. Does nothing when no notice was shown.
+        /// </summary>
+        public static void CloseSaveScreen()
+        {
+            if (SaveScreenThread == null) return;
+            SpinWait.SpinUntil(() => savescreen != null || !SaveScreenThread.IsAlive);
+            if (SaveScreenThread.IsAlive) savescreen.Invoke(new MethodInvoker(savescreen.Close));
+            SaveScreenThread.Join();
+        }
         protected override CreateParams CreateParams
         {
             get
