@@ -33,6 +33,7 @@ namespace _BRIVODOR.Controller
         {
             // Any failure, such as an unwritable folder or a missing Tahoma font entry, makes the
             // method return false rather than throw.
+            FileStream stream = null;
             try
             {
                 // The file name is always export.pdf in savePath, so an earlier export in the same
@@ -41,9 +42,9 @@ namespace _BRIVODOR.Controller
                 // add the logos
                 Image img1=null;
                 Image img2=null;
-                // The FileStream is opened here; on an exception after this point the document is
-                // never closed, so the stream can stay open and the file be left incomplete.
-                PdfWriter writer = PdfWriter.GetInstance(pdf, new FileStream(savePath + "\\export.pdf", FileMode.Create));
+                // The FileStream is opened here; on an exception after this point the catch closes
+                // it, and the incomplete file is left behind.
+                PdfWriter writer = PdfWriter.GetInstance(pdf, stream = new FileStream(savePath + "\\export.pdf", FileMode.Create));
                 // Encryption must be set before Open; the empty owner password lets iText generate
                 // one. Only printing is allowed, and the user password is needed to open the file.
                 writer.SetEncryption(PdfWriter.ENCRYPTION_AES_128,pass,"",PdfWriter.ALLOW_PRINTING);
@@ -93,6 +94,7 @@ namespace _BRIVODOR.Controller
             catch (Exception e)
             {
                 System.Console.Write(e.StackTrace.ToString());
+                if (stream != null) stream.Close();
                 return false;
             }
         }

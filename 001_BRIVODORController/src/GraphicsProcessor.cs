@@ -16,11 +16,10 @@ namespace _BRIVODOR.Controller
             string settingsPath = path + "\\brivodor\\save\\settings.ini";
             try
             {
-                // This creates the config folder, while the file is written in save; if save is
-                // missing the writer throws and the error is only printed.
-                if(!Directory.Exists(path+"\\brivodor\\config\\"))
+                // The file is written in the save folder, which is made first on a first run.
+                if(!Directory.Exists(path+"\\brivodor\\save\\"))
                 {
-                    Directory.CreateDirectory(path + "\\brivodor\\config\\");
+                    Directory.CreateDirectory(path + "\\brivodor\\save\\");
                 }
 
                 if (!File.Exists(settingsPath))
@@ -50,9 +49,9 @@ namespace _BRIVODOR.Controller
             {
                 try
                 {
-                    if (!Directory.Exists(path + "\\brivodor\\config\\"))
+                    if (!Directory.Exists(path + "\\brivodor\\save\\"))
                     {
-                        Directory.CreateDirectory(path + "\\brivodor\\config\\");
+                        Directory.CreateDirectory(path + "\\brivodor\\save\\");
                     }
 
                     if (File.Exists(settingsPath))

@@ -123,7 +123,8 @@ namespace _BRIVODOR.Controller
                 // leaves the image unchanged, 255 paints it fully black.
                 opacity = opacity > 255? 255 : opacity < 0? 0 : opacity;
 
-                g.FillRectangle(new SolidBrush(Color.FromArgb(opacity,Color.Black)), new Rectangle(0, 0, bmResized.Width, bmResized.Height));
+                using (SolidBrush brush = new SolidBrush(Color.FromArgb(opacity, Color.Black)))
+                    g.FillRectangle(brush, new Rectangle(0, 0, bmResized.Width, bmResized.Height));
                 g.Dispose();
             }
             return bmResized;
@@ -143,14 +144,17 @@ namespace _BRIVODOR.Controller
                 Font font = new Font("Arial",fsize,FontStyle.Bold);
                 // Shrinks the font one point at a time until the caption fits 190 px, leaving 5 px
                 // each side of the 200 px thumbnail.
-                while (g.MeasureString(text, font).Width > (200-10))
+                while (g.MeasureString(text, font).Width > (200-10) && fsize > 1)
                 {
                     fsize -= 1;
+                    font.Dispose();
                     font = new Font("Arial", fsize, FontStyle.Bold);
                 }
                 SizeF stringMeasurement = g.MeasureString(text, font);
                 // Baseline sits 10 px above the bottom edge: y = 200 - 10 - text height.
-                g.DrawString(text, font, new SolidBrush(Color.Black), 5, 200-10-stringMeasurement.Height);                
+                using (SolidBrush brush = new SolidBrush(Color.Black))
+                    g.DrawString(text, font, brush, 5, 200-10-stringMeasurement.Height);
+                font.Dispose();
                 g.Dispose();
             }
             return bmResized;

@@ -69,8 +69,8 @@ namespace _BRIVODOR.Controller
                 DirectoryInfo d = new DirectoryInfo(p + "\\Languages\\");
                 // Only the top folder is searched; files in subfolders are not listed.
                 FileInfo[] Files = d.GetFiles("*.xml");
-                // Holds the most recent text node; it is not reset between files, so a file whose
-                // language element is empty can pick up text left over from the file before it.
+                // Holds the most recent text node; it is reset for each file, so an empty language
+                // element takes no text left over from the file before it.
                 string str = "";
                 // pakt alle taal xml-bestanden in de aangegeven bestandslocatie en haalt hieruit de talen die toegevoegd worden aan de dictionary
                 foreach (FileInfo file in Files) 
@@ -82,6 +82,7 @@ namespace _BRIVODOR.Controller
                         // Set at the first closing language element, so the rest of the file is
                         // never read.
                         Boolean langFound = false;
+                        str = "";
                         // Disposing the reader closes the file even when parsing throws.
                         using (XmlTextReader textReader = new XmlTextReader(file.FullName))
                         {

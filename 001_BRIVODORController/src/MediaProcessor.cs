@@ -7,7 +7,10 @@ namespace _BRIVODOR.Controller
     {
         public MediaProcessor() { }
 
-        public void copyFile(string sourceLoc, string destLoc, string newName)
+        /// <summary>
+        /// True when the file was copied.
+        /// </summary>
+        public bool copyFile(string sourceLoc, string destLoc, string newName)
         {
             try {
                 if (!Directory.Exists(destLoc + "\\brivodor\\save\\media\\")) 
@@ -15,11 +18,12 @@ namespace _BRIVODOR.Controller
                     Directory.CreateDirectory(destLoc + "\\brivodor\\save\\media\\");
                 }   
                 // destLoc is joined directly to newName, so newName must carry its own separator
-                // and folder; overwrite is off, so an existing target throws and is silently
-                // ignored like every other failure here.
+                // and folder; overwrite is off, so an existing target throws and, like every other
+                // failure here, gives false.
                 File.Copy(sourceLoc, destLoc + newName, false);       
+                return true;
             }
-            catch (Exception) {}
+            catch (Exception) { return false; }
         }
 
         public string getNewFilename(string savepath, string newName, string oldName)

@@ -108,10 +108,12 @@ namespace _BRIVODOR.Controller {
             System.Drawing.Font newFont = new System.Drawing.Font("Arial", size, FontStyle.Regular);
 
             if (width > 0) {
-                // Shrinks in 0.1 point steps for at most 200 steps (20 points), so the returned
-                // font can still be too wide; a width of 0 or less keeps the requested size.
-                while (TextRenderer.MeasureText(s, newFont).Width > width) {
+                // Shrinks in 0.1 point steps for at most 200 steps (20 points) and not below about
+                // 1 point, so the returned font can still be too wide; a width of 0 or less keeps
+                // the requested size.
+                while (TextRenderer.MeasureText(s, newFont).Width > width && size > 1f) {
                     size -= .1f;
+                    newFont.Dispose();
                     newFont = new System.Drawing.Font("Arial", size, FontStyle.Regular);
                     count++;
 

@@ -31,8 +31,8 @@ namespace _BRIVODOR.Controller
         
         public UserProcessor()
         {
-            // The thread starts here, so it is already waiting on the queue before any SetUser
-            // call can pulse it.
+            // The thread starts here; it waits on the queue only while the queue is empty, so a
+            // SetUser call made before it first waits is still saved.
             savethread = new Thread(new ThreadStart(ThreadCallback));
             savethread.IsBackground = true;
             savethread.Start();
@@ -65,7 +65,7 @@ namespace _BRIVODOR.Controller
         /// </summary>
         public User GetUser(string path)
         {
-            appPath = path;
+            lock (this.saves) appPath = path;
             string savePath = path + "\\brivodor\\save\\save.xml";
             User u = new User();
             DiaryDay d = new DiaryDay();
@@ -349,9 +349,9 @@ namespace _BRIVODOR.Controller
                     User u = null;
                     lock (this.saves)
                     {
-                        // A pulse sent while no thread is waiting is lost; such an entry stays
-                        // queued until the next SetUser.
-                        Monitor.Wait(this.saves);
+                        // A pulse sent while no thread is waiting is lost, so the thread waits
+                        // only when nothing is queued yet.
+                        if (this.saves.Count == 0) Monitor.Wait(this.saves);
                         while (this.saves.Count > 0)
                         {
                             u = this.saves.Dequeue();
@@ -382,8 +382,8 @@ namespace _BRIVODOR.Controller
                 {
                     ms.Write(buffer, 0, read);
                 }
-                // The memory stream is disposed on return while the Image still refers to it.
-                Image image = Image.FromStream(ms);
+                // The image gets a stream of its own, which stays alive as long as the image.
+                Image image = Image.FromStream(new MemoryStream(ms.ToArray()));
                 return image;
             }
 
@@ -455,31 +455,34 @@ namespace _BRIVODOR.Controller
                             {
                                 d.Objects.ForEach(o =>
                                 {
-                                    if (o.Image != null && o.Link != "")
+                                    // An image copied onto several days is stored once under its
+                                    // Link.
+                                    if (o.Image != null && o.Link != "" && !zip.ContainsEntry(o.Link))
                                     {
-                                        MemoryStream stream = new MemoryStream();
-                                        Bitmap bmp = new Bitmap(o.Image);
-                                        bmp.Save(stream, System.Drawing.Imaging.ImageFormat.Jpeg);
-                                        // Two day objects with the same Link make AddEntry throw,
-                                        // since only desk objects are checked against existing
-                                        // entries.
-                                        zip.AddEntry(o.Link, stream.ToArray());
+                                        using (MemoryStream stream = new MemoryStream())
+                                        using (Bitmap bmp = new Bitmap(o.Image))
+                                        {
+                                            bmp.Save(stream, System.Drawing.Imaging.ImageFormat.Jpeg);
+                                            zip.AddEntry(o.Link, stream.ToArray());
+                                        }
                                     }
                                 });
                             }
                         });
-                        // Desk images are added once for each period that has days, which is why
-                        // ContainsEntry guards against duplicate names.
-                        user.CommonDeskspace.DiaryObjects.ForEach(o =>
+                    }
+                });
+                // Desk images are added after all periods, whether or not there are any; one that
+                // was copied into the diary is already stored, hence ContainsEntry.
+                user.CommonDeskspace.DiaryObjects.ForEach(o =>
+                {
+                    if (o.Image != null && o.Link != "" && !zip.ContainsEntry(o.Link))
+                    {
+                        using (MemoryStream stream = new MemoryStream())
+                        using (Bitmap bmp = new Bitmap(o.Image))
                         {
-                            if (o.Image != null && o.Link != "" && !zip.ContainsEntry(o.Link))
-                            {
-                                MemoryStream stream = new MemoryStream();
-                                Bitmap bmp = new Bitmap(o.Image);
-                                bmp.Save(stream, System.Drawing.Imaging.ImageFormat.Jpeg);
-                                zip.AddEntry(o.Link, stream.ToArray());
-                            }
-                        });
+                            bmp.Save(stream, System.Drawing.Imaging.ImageFormat.Jpeg);
+                            zip.AddEntry(o.Link, stream.ToArray());
+                        }
                     }
                 });
                 zip.Save(tempPath);

@@ -108,8 +108,9 @@ namespace _BRIVODOR.Model
             if (obj == null) return false;
             DiaryDay day = obj as DiaryDay;
             if (day == null) return false;
-            // Objects are compared in order using DiaryObject.Equals.
-            return (Date.Equals(day.Date)) && (Objects.SequenceEqual(day.Objects));
+            // Objects are compared in order using DiaryObject.Equals; a null list equals only a
+            // null list.
+            return (Date.Equals(day.Date)) && (Objects == day.Objects || (Objects != null && day.Objects != null && Objects.SequenceEqual(day.Objects)));
         }
 
         public override int GetHashCode()

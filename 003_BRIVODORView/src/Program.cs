@@ -72,6 +72,12 @@ namespace _BRIVODOR.View
         );
 
         /// <summary>
+        /// Frees a region made by CreateRoundRectRgn once Region.FromHrgn has copied it.
+        /// </summary>
+        [DllImport("Gdi32.dll", EntryPoint = "DeleteObject")]
+        public static extern bool DeleteObject(IntPtr hObject);
+
+        /// <summary>
         /// Adds up the Location of the control and of every ancestor. For a top-level form this is
         /// just its own Location.
         /// </summary>

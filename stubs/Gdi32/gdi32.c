@@ -1,6 +1,6 @@
 /* Stand-in for the Windows calls the View makes through Gdi32.dll and user32.dll, which Mono lacks.
  * CreateRoundRectRgn gives the libgdiplus region of the rounded rectangle, the handle Mono's
- * Region.FromHrgn takes. There is no taskbar here: FindWindow and FindWindowEx find no window and
+ * Region.FromHrgn copies; DeleteObject deletes it. There is no taskbar here: FindWindow and FindWindowEx find no window and
  * ShowWindow does nothing. Built to libGdi32.so beside the exe; user32.dll is mapped to it in the
  * View's app.config. */
 #include <stddef.h>
@@ -12,6 +12,7 @@ extern int GdipAddPathArcI(GpPath *path, int x, int y, int width, int height, fl
 extern int GdipClosePathFigure(GpPath *path);
 extern int GdipCreateRegionPath(GpPath *path, GpRegion **region);
 extern int GdipDeletePath(GpPath *path);
+extern int GdipDeleteRegion(GpRegion *region);
 
 void *CreateRoundRectRgn(int left, int top, int right, int bottom, int widthEllipse, int heightEllipse)
 {
@@ -29,6 +30,12 @@ void *CreateRoundRectRgn(int left, int top, int right, int bottom, int widthElli
     GdipCreateRegionPath(path, &region);
     GdipDeletePath(path);
     return region;
+}
+
+/* The only objects made here are regions. Nonzero on success, as on Windows. */
+int DeleteObject(void *object)
+{
+    return object != NULL && GdipDeleteRegion(object) == 0;
 }
 
 void *FindWindow(const char *className, const char *windowText)

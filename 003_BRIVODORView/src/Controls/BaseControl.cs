@@ -137,7 +137,7 @@ namespace _BRIVODOR.View.Controls
             float stringX = 0f;
 
             BufferedGraphicsContext context = BufferedGraphicsManager.Current;
-            BufferedGraphics buffer;
+            BufferedGraphics buffer = null;
             // Drawing goes to an off-screen buffer first so the fill, text and icon reach the
             // screen in one step without flicker.
             Graphics graphics = this.CreateGraphics();
@@ -157,7 +157,7 @@ namespace _BRIVODOR.View.Controls
                     if( backcolor!=Color.Transparent )
                     {
                         buffer.Graphics.FillPath( brush = new SolidBrush( forecolor ), roundborders );
-                        buffer.Graphics.DrawPath( new Pen( new SolidBrush( Color.Black ) ), roundborders );
+                        buffer.Graphics.DrawPath( Pens.Black, roundborders );
                     }
                 }
                 else
@@ -178,8 +178,9 @@ namespace _BRIVODOR.View.Controls
                         buffer.Graphics.FillPath( brush = new LinearGradientBrush( new Rectangle( 0, 0, Width, Height ), ColorTranslator.FromHtml( "#3D5266" ),ColorTranslator.FromHtml("#25313D"), LinearGradientMode.Vertical ), roundborders );
                     }
 
-                    buffer.Graphics.DrawPath( new Pen( new SolidBrush( Color.Black ) ), roundborders );
+                    buffer.Graphics.DrawPath( Pens.Black, roundborders );
                 }
+                roundborders.Dispose();
 
                 if ( Text != "" )
                 {
@@ -196,7 +197,8 @@ namespace _BRIVODOR.View.Controls
 
                     // Text shifts right by iconsize minus 22, so the default 22 icon size adds no
                     // offset. The -1 lifts the text a pixel above true center.
-                    buffer.Graphics.DrawString( Text, font, new SolidBrush( fontcolor ), new PointF( ( stringX + (iconsize - 22) ), ( (Height - string_size.Height ) / 2.0f - 1f ) ) );
+                    using ( Brush textbrush = new SolidBrush( fontcolor ) )
+                        buffer.Graphics.DrawString( Text, font, textbrush, new PointF( ( stringX + (iconsize - 22) ), ( (Height - string_size.Height ) / 2.0f - 1f ) ) );
                 }
 
                 if (image != null)
@@ -214,7 +216,13 @@ namespace _BRIVODOR.View.Controls
             }
             catch
             {
-                context.Dispose();
+                // The context is the application's shared one; only this paint's buffer goes.
+                if ( buffer != null ) buffer.Dispose();
+            }
+            finally
+            {
+                graphics.Dispose();
+                if ( brush != null ) brush.Dispose();
             }
         }
         /// <summary>

@@ -348,7 +348,7 @@ namespace _BRIVODOR.View.Controls
             bool canmove = false;
             try
             {
-                canmove = currentdate > mindate;
+                canmove = currentdate.AddMonths(-1) >= mindate;
             }
             catch { }
 
@@ -366,7 +366,7 @@ namespace _BRIVODOR.View.Controls
             bool canmove = false;
             try
             {
-                canmove = currentdate < maxdate;
+                canmove = currentdate.AddMonths(1) <= maxdate;
             }
             catch { }
 
@@ -383,7 +383,7 @@ namespace _BRIVODOR.View.Controls
             bool canmove = false;
             try
             {
-                canmove = currentdate > mindate;
+                canmove = currentdate.AddYears(-1) >= mindate;
             }
             catch { }
 
@@ -399,7 +399,7 @@ namespace _BRIVODOR.View.Controls
             bool canmove = false;
             try
             {
-                canmove = currentdate < maxdate;
+                canmove = currentdate.AddYears(1) <= maxdate;
             }
             catch { }
 

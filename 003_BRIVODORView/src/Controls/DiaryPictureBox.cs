@@ -84,7 +84,10 @@ namespace _BRIVODOR.View.Controls
 
                 pe.Graphics.SmoothingMode = SmoothingMode.AntiAlias;
                 pe.Graphics.DrawImage(image, 0, 0, this.Width, this.Height);
-                pe.Graphics.DrawPath(new Pen(new LinearGradientBrush(new Rectangle(0, 0, Width, Height), System.Drawing.Color.Black, System.Drawing.Color.Black, LinearGradientMode.Vertical)), GetPath(ControlBorder.All, 0));
+                using (LinearGradientBrush outline = new LinearGradientBrush(new Rectangle(0, 0, Width, Height), System.Drawing.Color.Black, System.Drawing.Color.Black, LinearGradientMode.Vertical))
+                using (Pen pen = new Pen(outline))
+                using (GraphicsPath path = GetPath(ControlBorder.All, 0))
+                    pe.Graphics.DrawPath(pen, path);
             } 
         }
 

@@ -68,6 +68,7 @@ namespace _BRIVODOR.View.Controls
                 Point v = new Point(x2, x1);
                 bufferGraphics.DrawLine(pen, p, v);
             }
+            pen.Dispose();
 
             textBoxGraphics.DrawImageUnscaled(bitmap, 0, 0);
         }

@@ -5,6 +5,7 @@ using _BRIVODOR.Controller;
 using System.Drawing; 
 using _BRIVODOR.Model; 
 using System.Collections.Generic; 
+using System.Linq;
 using _BRIVODOR.View.OverlayControls; 
 
 namespace _BRIVODOR.View.Controls
@@ -41,6 +42,7 @@ namespace _BRIVODOR.View.Controls
         {
             // Rebuilds from scratch, so row tags always match list positions after any change.
             timeperiods = new List<TimePeriod>();
+            tablelayoutpanel.Controls.Cast<Control>().ToList().ForEach(c => c.Dispose());
             tablelayoutpanel.Controls.Clear();
             periods.ForEach((p) =>
             {

@@ -38,14 +38,16 @@ namespace _BRIVODOR.View.Controls
             List<int> xc = new List<int>() { 0, 0, img.Width - 1, img.Width - 1 };
             List<int> yc = new List<int>() { 0, img.Height - 1, 0, img.Height - 1 };
 
-            // Per corner, the edge row and column are blanked for half the width, then rows and
-            // columns 1 to 3 for 8, 6 and 4 pixels. Together these form the stepped rounding.
+            // Per corner, the edge row and column are blanked for half the width (the column no
+            // further than the height), then rows and columns 1 to 3 for 8, 6 and 4 pixels.
+            // Together these form the stepped rounding.
             for (int i = 0; i < 4; i++)
             {
                 for (int x = 0; x < img.Width / 2; x++)
                 {
                     img.SetPixel(Math.Abs(xc[i] - x), Math.Abs(yc[i]), this.BackColor);
-                    img.SetPixel(Math.Abs(xc[i]), Math.Abs(yc[i] - x), this.BackColor);
+                    if (x < img.Height)
+                        img.SetPixel(Math.Abs(xc[i]), Math.Abs(yc[i] - x), this.BackColor);
                 }
                 for (int x = 0; x < 8; x++)
                 {
@@ -64,9 +66,12 @@ namespace _BRIVODOR.View.Controls
                 }
             }
 
+            e.Graphics.InterpolationMode = InterpolationMode.HighQualityBicubic;
+
             e.Graphics.DrawImage(img, 0, 0, this.Width, this.Height);
 
-            e.Graphics.InterpolationMode = InterpolationMode.HighQualityBicubic;
+            path1.Dispose();
+            path2.Dispose();
         }
     }
 }

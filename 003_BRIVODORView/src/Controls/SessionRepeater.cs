@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 using System.Collections.Generic;
 
@@ -33,6 +34,7 @@ namespace _BRIVODOR.View.Controls
 
         public void SetSession(List<Session> session)
         {
+            tablelayoutpanel.Controls.Cast<Control>().ToList().ForEach(c => c.Dispose());
             tablelayoutpanel.Controls.Clear();
             session.ForEach(s =>
             {

@@ -55,10 +55,13 @@ namespace _BRIVODOR.View.Controls
         {
             // Draws a rounded 10 px band, white to black from left to right, over the fixed fill
             // colour.
-            GraphicsPath path = this.GetPath();
-            e.Graphics.Clear(ColorTranslator.FromHtml("#3D5266"));
-            e.Graphics.FillPath(new LinearGradientBrush(new Point(0, 10), new Point(this.Width, 10), Color.White, Color.Black), path);
-            e.Graphics.DrawPath(new Pen(new SolidBrush(Color.Black)), path);
+            using (GraphicsPath path = this.GetPath())
+            using (LinearGradientBrush band = new LinearGradientBrush(new Point(0, 10), new Point(this.Width, 10), Color.White, Color.Black))
+            {
+                e.Graphics.Clear(ColorTranslator.FromHtml("#3D5266"));
+                e.Graphics.FillPath(band, path);
+                e.Graphics.DrawPath(Pens.Black, path);
+            }
         }
 
         /// <summary>
@@ -96,9 +99,10 @@ namespace _BRIVODOR.View.Controls
 
         protected void Container_MouseDown(object sender, MouseEventArgs e)
         {
-            // Only the first press records the grab point. It is in button coordinates, so each
-            // move shifts the button by e.X minus that point.
-            if (!dragInProgress)
+            // Only the first left press records the grab point, as only a left release ends the
+            // drag. It is in button coordinates, so each move shifts the button by e.X minus that
+            // point.
+            if (!dragInProgress && e.Button == MouseButtons.Left)
             {
                 dragInProgress = true;
 
@@ -133,8 +137,8 @@ namespace _BRIVODOR.View.Controls
                 // 127.
                 int test = (int)(((double)(Program.LocationOnClient(this.sliderbutton).X - Program.LocationOnClient(this.background).X) / ((double)(this.Width - this.sliderbutton.Width))) * 255);
                 // Reports only after a change of more than 30 since the last report, or above 250
-                // so the top end is always reached. Smaller moves are not reported.
-                if (this.SliderChanged != null && (Math.Abs(this.prevopacity - test) > 30 || test > 250))
+                // or below 5 so both ends are always reached. Smaller moves are not reported.
+                if (this.SliderChanged != null && (Math.Abs(this.prevopacity - test) > 30 || test > 250 || test < 5))
                 {
                     this.prevopacity = test;
                     this.SliderChanged(sender, new SliderChangedArguments(test));

@@ -104,15 +104,16 @@ namespace _BRIVODOR.View.Controls
         }
 
         /// <summary>
-        /// Removes the controls from the display but leaves them in periodcontrols, so repeated
-        /// calls walk old entries again.
+        /// Removes the controls from the display, disposes them and empties periodcontrols.
         /// </summary>
         public void ClearPeriods()
         {
             periodcontrols.ForEach(c =>
             {
                 this.Controls.Remove(c);
+                c.Dispose();
             });
+            periodcontrols.Clear();
         }
 
         private void InitControl()
@@ -180,7 +181,8 @@ namespace _BRIVODOR.View.Controls
         protected override void OnPaint(System.Windows.Forms.PaintEventArgs e)
         {
             // The timeline axis through the middle of the 40 px height.
-            e.Graphics.DrawLine(new Pen(new SolidBrush(Color.Black), 3), 0, 25, Width, 25);
+            using (Pen pen = new Pen(Color.Black, 3))
+                e.Graphics.DrawLine(pen, 0, 25, Width, 25);
         }
 
         protected override void OnPaintBackground(PaintEventArgs pevent)

@@ -51,7 +51,8 @@ namespace _BRIVODOR.View.Controls
         {
             Point[] Curve1 = { new Point(100,10), new Point(700,10), new Point(700,60)};
 
-            e.Graphics.FillPolygon(new SolidBrush(Color.Red), Curve1);
+            using (SolidBrush brush = new SolidBrush(Color.Red))
+                e.Graphics.FillPolygon(brush, Curve1);
         }
 
         /// <summary>
@@ -92,8 +93,9 @@ namespace _BRIVODOR.View.Controls
 
         protected void Container_MouseDown(object sender, MouseEventArgs e)
         {
-            // A second MouseDown during a drag keeps the original grab point.
-            if (!dragInProgress)
+            // A second MouseDown during a drag keeps the original grab point. Only the left
+            // button starts a drag, as only its release ends one.
+            if (!dragInProgress && e.Button == MouseButtons.Left)
             {
                 dragInProgress = true;
                 MouseDownX = e.X;
@@ -126,9 +128,10 @@ namespace _BRIVODOR.View.Controls
                 p.X = p.X < 0 ? 0 : p.X > Width - 30 ? Width - 30 : p.X;
                 sliderbutton.Location = p;
 
-                // Knob offset from the background, divided by the travel width and scaled to 255.
-                // For example, an offset of 150 over 300 gives 127.
-                int percentage = (int)(((double)(Program.LocationOnClient(sliderbutton).X - Program.LocationOnClient(background).X) / (Width - sliderbutton.Width)) * 255);
+                // Knob offset from the slider's left edge, where the clamp and SetOpacity put 0,
+                // divided by the travel width and scaled to 255. For example, an offset of 150
+                // over 300 gives 127.
+                int percentage = (int)(((double)(Program.LocationOnClient(sliderbutton).X - Program.LocationOnClient(this).X) / (Width - sliderbutton.Width)) * 255);
 
                 // Fires only on a change of more than 30 since the last report, or above 250,
                 // which lets the top end through even in a small step.

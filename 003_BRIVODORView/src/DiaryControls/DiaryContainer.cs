@@ -44,8 +44,10 @@ namespace _BRIVODOR.View.DiaryControls
             this.Size = new Size( width, height );
 
             // Region is one pixel wider than the control so the right edge of the rounded clip is
-            // not cut off; 19 is the corner ellipse size.
-            Region = Region.FromHrgn( Program.CreateRoundRectRgn( 0, 0, (width + 1), height, 19, 19 ) );
+            // not cut off; 19 is the corner ellipse size. The region handle is freed once copied.
+            IntPtr region = Program.CreateRoundRectRgn( 0, 0, (width + 1), height, 19, 19 );
+            Region = Region.FromHrgn( region );
+            Program.DeleteObject( region );
 
             // The panel is one pixel shorter than the card so its bottom border falls inside the
             // rounded region.
@@ -72,12 +74,13 @@ namespace _BRIVODOR.View.DiaryControls
         
         /// <summary>
         /// Bringing the card to front comes first so a pressed card draws over its neighbours while
-        /// it moves. The grab offset is recorded only once per drag.
+        /// it moves. The grab offset is recorded only once per drag, and only the left button,
+        /// whose release ends the drag, starts one.
         /// </summary>
         protected void Container_MouseDown( object sender, MouseEventArgs e )
         {
             this.BringToFront();
-            if (!dragInProgress)
+            if (!dragInProgress && e.Button == MouseButtons.Left)
             {
                 dragInProgress = true;
                 MouseDownX = e.X;

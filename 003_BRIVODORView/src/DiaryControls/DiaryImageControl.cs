@@ -114,7 +114,10 @@ namespace _BRIVODOR.View.DiaryControls
         {
             if (diaryobject.Image != null)
             {
+                // The rendering it replaces is disposed.
+                Image previous = DiaryObjectImage.Image;
                 DiaryObjectImage.Image = Program.ip.GetBlackenedResizedImage(diaryobject.Image, new Size(Width - 10, Height - 70), true, true, opacity);
+                if (previous != null) previous.Dispose();
                 DiaryObjectImage.Refresh();
             }
         }

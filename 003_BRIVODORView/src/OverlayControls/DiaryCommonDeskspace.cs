@@ -139,18 +139,21 @@ namespace _BRIVODOR.View.OverlayControls
         /// </summary>
         private void DragPanel_Paint(object sender, PaintEventArgs e)
         {
-            Pen newpen = new Pen(new SolidBrush(Color.Black));
-            newpen.DashStyle = System.Drawing.Drawing2D.DashStyle.Dash;
+            using (Pen newpen = new Pen(Color.Black))
+            using (Font font = new Font("Arial", 15, FontStyle.Regular))
+            {
+                newpen.DashStyle = System.Drawing.Drawing2D.DashStyle.Dash;
 
-            // The drawing coordinates assume the fixed 400 by 200 size set in the constructor. The
-            // two arcs of radius 20 round the top corners, and the bottom edge is left open.
-            e.Graphics.DrawArc(newpen, 0, 0, 40, 40, 180, 90);
-            e.Graphics.DrawArc(newpen, (399 - 40), 0, 40, 40, 270, 90);
-            e.Graphics.DrawLine(newpen, new Point(20, 0), new Point(379, 0));
-            e.Graphics.DrawLine(newpen, new Point(0, 20), new Point(0, 200));
-            e.Graphics.DrawLine(newpen, new Point((399), 20), new Point((399), 200));
-            // The label is drawn at a fixed offset and does not adjust to the length of the text.
-            e.Graphics.DrawString(Program.language.LabelDragCopyToDiaryText, new Font("Arial", 15, FontStyle.Regular), new SolidBrush(Color.Black), 100, 95);
+                // The drawing coordinates assume the fixed 400 by 200 size set in the constructor. The
+                // two arcs of radius 20 round the top corners, and the bottom edge is left open.
+                e.Graphics.DrawArc(newpen, 0, 0, 40, 40, 180, 90);
+                e.Graphics.DrawArc(newpen, (399 - 40), 0, 40, 40, 270, 90);
+                e.Graphics.DrawLine(newpen, new Point(20, 0), new Point(379, 0));
+                e.Graphics.DrawLine(newpen, new Point(0, 20), new Point(0, 200));
+                e.Graphics.DrawLine(newpen, new Point((399), 20), new Point((399), 200));
+                // The label is drawn at a fixed offset and does not adjust to the length of the text.
+                e.Graphics.DrawString(Program.language.LabelDragCopyToDiaryText, font, Brushes.Black, 100, 95);
+            }
         }
 
 
@@ -225,6 +228,7 @@ namespace _BRIVODOR.View.OverlayControls
             // This runs whether or not a file was picked, so cancelling the dialog still rewrites
             // the stored deskspace.
             save(true);
+            DialogFile.Dispose();
         }
 
         /// <summary>
@@ -246,12 +250,15 @@ namespace _BRIVODOR.View.OverlayControls
                 // file by that Link.
                 String filename = Program.mp.getNewFilename(Guid.NewGuid().ToString(), DialogFile.FileName);
                 Image theImage = Program.ip.GetResizedImage(Program.ip.LoadImage(DialogFile.FileName), new Size(Screen.PrimaryScreen.Bounds.Width, Screen.PrimaryScreen.Bounds.Height), false, false);
-                AddDiaryControl(new DiaryMediaControl(new DiaryObject(filename, 35, 0, 150, 150, 0, "media", DialogFile.SafeFileName, theImage), new EventHandler(RemoveMediaEditor), new EventHandler(ShowMediaFullscreen)));
-                // The control is added before the file is copied, and save only runs after both
-                // steps succeed.
-                Program.mp.copyFile(DialogFile.FileName, Program.config.SavePath, filename);
-                save(true);
+                // The file is copied first; the control is added and saved only when the copy
+                // succeeded.
+                if (Program.mp.copyFile(DialogFile.FileName, Program.config.SavePath, filename))
+                {
+                    AddDiaryControl(new DiaryMediaControl(new DiaryObject(filename, 35, 0, 150, 150, 0, "media", DialogFile.SafeFileName, theImage), new EventHandler(RemoveMediaEditor), new EventHandler(ShowMediaFullscreen)));
+                    save(true);
+                }
             }
+            DialogFile.Dispose();
         }
 
         /// <summary>
@@ -340,9 +347,10 @@ namespace _BRIVODOR.View.OverlayControls
             // points at the file when it goes.
             save(true);
 
-            // The path is built by plain string concatenation, so SavePath must already end with a
-            // directory separator.
-            if (File.Exists(Program.config.SavePath + diaryObject.Link))
+            // The path is built by plain string concatenation; Link starts with its separator. A
+            // file that a diary item still links to, copied there with the delete box unchecked,
+            // stays.
+            if (File.Exists(Program.config.SavePath + diaryObject.Link) && !Program.user.Period.Any(p => p.Days.Any(d => d.Objects.Any(o => o.Link == diaryObject.Link))))
                 File.Delete(Program.config.SavePath + diaryObject.Link);
         }
 
@@ -475,9 +483,8 @@ namespace _BRIVODOR.View.OverlayControls
                 }
                 else if (diaryObject.Type == "media")
                 {
-                    // Reloaded media items use RemoveTextEditor, so removing one of them after a
-                    // reload leaves its file in the save path.
-                    AddDiaryControl(new DiaryMediaControl(diaryObject, new EventHandler(RemoveTextEditor), new EventHandler(ShowMediaFullscreen)));
+                    // Reloaded media items delete their file on removal, as new ones do.
+                    AddDiaryControl(new DiaryMediaControl(diaryObject, new EventHandler(RemoveMediaEditor), new EventHandler(ShowMediaFullscreen)));
                 }
             }
         }

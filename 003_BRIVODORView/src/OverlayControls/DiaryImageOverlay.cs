@@ -67,8 +67,10 @@ namespace _BRIVODOR.View.OverlayControls
 
         private void ImageFullscreenCancelButton_Click(object sender, EventArgs e)   {
             DiaryLoadOverlay diaryLoadOverlay = new DiaryLoadOverlay();
-            // Removing the overlay from the parent is the only step that closes it.
+            // Removing the overlay from the parent closes it; disposing it frees its controls, not
+            // the item's image it showed.
             parent.Controls.Remove(this);
+            Dispose();
         }
         #endregion
     }

@@ -17,7 +17,8 @@ namespace _BRIVODOR.View.OverlayControls
     public class DiaryLoadOverlay
     {
         /// <summary>
-        /// The field is static, so each new instance replaces the form of the one before.
+        /// The field is static, so each new instance replaces the form of the one before; each
+        /// timer keeps its own form in its Tag.
         /// </summary>
         public static DiarySaveScreen saveform;
 
@@ -33,6 +34,7 @@ namespace _BRIVODOR.View.OverlayControls
 
             System.Windows.Forms.Timer t = new System.Windows.Forms.Timer();
             t.Tick += new EventHandler(t_Tick);
+            t.Tag = saveform;
             t.Interval = 500;
             t.Enabled = true;
             t.Start();
@@ -40,16 +42,18 @@ namespace _BRIVODOR.View.OverlayControls
 
         /// <summary>
         /// Runs on the thread that created the timer, as a Windows Forms timer does. Stopping and
-        /// disposing the timer here makes it fire only once.
+        /// disposing the timer here makes it fire only once. It removes the form it was started
+        /// with, even when a later overlay has replaced saveform.
         /// </summary>
         static void t_Tick(object sender, EventArgs e)
         {
-            saveform.WindowState = FormWindowState.Normal;
-            saveform.Size = new Size(0, 0);
+            DiarySaveScreen form = (DiarySaveScreen)((System.Windows.Forms.Timer)sender).Tag;
+            form.WindowState = FormWindowState.Normal;
+            form.Size = new Size(0, 0);
             System.Windows.Forms.Timer t = (System.Windows.Forms.Timer)sender;
             t.Stop();
             t.Dispose();
-            saveform.Dispose();
+            form.Dispose();
         }
     }
 }

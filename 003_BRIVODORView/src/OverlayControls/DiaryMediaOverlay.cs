@@ -74,7 +74,9 @@ namespace _BRIVODOR.View.OverlayControls
                 // Loads without playing until the user presses play.
                 wmPlayer.settings.autoStart = false;
 
-                ThreadStart mediaThreadRef = delegate { wmPlayer.URL = url; };
+                // A failure on this thread is dropped like the others here, rather than ending
+                // the process.
+                ThreadStart mediaThreadRef = delegate { try { wmPlayer.URL = url; } catch { } };
                 Thread mediaThread = new Thread(mediaThreadRef);
                 mediaThread.IsBackground = true;
                 mediaThread.Start();
@@ -83,9 +85,13 @@ namespace _BRIVODOR.View.OverlayControls
 
         void ImageFullscreenCancelButton_Click(object sender, EventArgs e)
         {
-            // wmPlayer is null if AddMediaPlayer failed before creating it, and then this throws.
-            this.wmPlayer.Ctlcontrols.stop();
-            this.wmPlayer.Dispose();
+            // wmPlayer is null if AddMediaPlayer failed before creating it; then there is nothing
+            // to stop.
+            if (this.wmPlayer != null)
+            {
+                this.wmPlayer.Ctlcontrols.stop();
+                this.wmPlayer.Dispose();
+            }
             // Layout is suspended so the parent lays out once after the removal.
             parent.SuspendLayout();
             parent.Controls.Remove(this);

@@ -104,7 +104,8 @@ namespace _BRIVODOR.View.OverlayControls
         private void LoadEditorWorlds()
         {
             // Both collections must be emptied together, because AddEditorWorld places each tile
-            // from worldeditorcontrols.Count.
+            // from worldeditorcontrols.Count. The old tiles and their thumbnails are disposed.
+            worldeditorcontrols.ForEach(c => { ((DiaryPictureBox)c).Image?.Dispose(); c.Dispose(); });
             worldeditorcontrols.Clear();
             worldeditorcontainer.Controls.Clear();
 
@@ -192,10 +193,11 @@ namespace _BRIVODOR.View.OverlayControls
                 // Blocks until the editor closes, so its snapshots are complete before the folder
                 // is scanned.
                 process.WaitForExit();
+                process.Dispose();
 
                 // Every .jpg in the editor save folder counts as a snapshot from this session.
-                // Each one is saved beside the world, inserted into the diary as an image and then
-                // deleted, so it is not picked up again.
+                // Each one is saved as the world's thumbnail, inserted into the diary as an image
+                // and then deleted, so it is not picked up again.
                 List<String> allFiles = System.IO.Directory.GetFiles(Program.appPath + "\\brivodor\\save\\editor\\", "*.jpg", System.IO.SearchOption.TopDirectoryOnly).ToList();
                 foreach (string file in allFiles)
                 {
@@ -203,8 +205,10 @@ namespace _BRIVODOR.View.OverlayControls
                     {
                         using (var img = Program.ip.LoadImage(file))
                         {
-                            // Saved through System.IO, which takes the backslash path under Mono as well.
-                            using (var beside = System.IO.File.Create(path.Replace(".brivodor", ".jpg")))
+                            // Saved through System.IO, which takes the backslash path under Mono as well,
+                            // where GetEditorWorlds looks for the thumbnail: never over the world
+                            // itself, whatever its name, nor in the folder scanned for snapshots.
+                            using (var beside = System.IO.File.Create(Program.config.SavePath + "\\brivodor\\save\\editor\\thumb\\" + new System.IO.FileInfo(path).Name + ".jpg"))
                                 img.Save(beside, System.Drawing.Imaging.ImageFormat.Jpeg);
 
                             // Parent is expected to be a DiaryScreen or a DiaryCommonDeskspace.
@@ -265,8 +269,9 @@ namespace _BRIVODOR.View.OverlayControls
         private void CancelSelect3dButton_Click(object sender, EventArgs e)
         {
             DiaryLoadOverlay overlay = new DiaryLoadOverlay();
-            // Removing the overlay from parent is what closes it.
+            // Removing the overlay from parent is what closes it; then it is disposed.
             parent.Controls.Remove(this);
+            this.Dispose();
         }
     }
 }

@@ -52,6 +52,9 @@ namespace _BRIVODOR.View.OverlayControls
             ButtonCancel.SetBackColor(ColorTranslator.FromHtml("#3D5266"));
             PanelBorder.SetBackColor(ColorTranslator.FromHtml("#3D5266"));
 
+            // Creates the handles before any frame arrives, so frames can be handed to the UI
+            // thread.
+            CreateControl();
             parent.Controls.Add(this);
             this.BringToFront();
 
@@ -79,13 +82,20 @@ namespace _BRIVODOR.View.OverlayControls
 
         /// <summary>
         /// Runs on the capture thread. The frame belongs to AForge and is reused, so a clone is
-        /// shown and the original is disposed after the call.
+        /// shown and the original is disposed after the call. The clone is handed to the UI thread,
+        /// which owns the picture box, and replaces the frame shown before, which is disposed.
         /// </summary>
         private void video_NewFrame(object sender, NewFrameEventArgs eventArgs)
         {
             using (System.Drawing.Image img = (System.Drawing.Image)eventArgs.Frame)
             {
-                PictureBoxImage.Image = (System.Drawing.Image)eventArgs.Frame.Clone();
+                System.Drawing.Image frame = (System.Drawing.Image)eventArgs.Frame.Clone();
+                PictureBoxImage.BeginInvoke(new Action(() =>
+                {
+                    System.Drawing.Image previous = PictureBoxImage.Image;
+                    PictureBoxImage.Image = frame;
+                    if (previous != null) previous.Dispose();
+                }));
             }
         }
         

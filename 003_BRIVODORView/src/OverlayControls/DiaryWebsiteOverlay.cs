@@ -106,6 +106,7 @@ namespace _BRIVODOR.View.OverlayControls
             {
                 ((DiaryCommonDeskspace)parent).save(true);
             }
+            this.Dispose();
         }
 
         private void WebsiteTextBox_KeyDown(object sender, KeyEventArgs e)
@@ -123,6 +124,7 @@ namespace _BRIVODOR.View.OverlayControls
         {
             DiaryLoadOverlay DiaryLoadOverlay = new DiaryLoadOverlay();
             parent.Controls.Remove(this);
+            this.Dispose();
         }
 
         private Control parent;

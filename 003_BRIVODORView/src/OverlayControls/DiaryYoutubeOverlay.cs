@@ -105,6 +105,8 @@ namespace _BRIVODOR.View.OverlayControls
         /// </summary>
         private void YoutubeBrowseButton_Click(object sender, EventArgs e)
         {
+            // The old tiles are disposed; their images stay, as the chosen one may still be added.
+            youtubecontrols.ForEach(c => c.Dispose());
             youtubecontrols.Clear();
             youtubecontainer.Controls.Clear();
 
@@ -112,9 +114,11 @@ namespace _BRIVODOR.View.OverlayControls
             // the form blocks until all results are loaded.
             var overzicht = Program.yp.Search(YoutubeTextBox.Text, 50);
 
+            // A result whose thumbnail fails to download is left out, and the rest still come.
             foreach (Video entry in overzicht.Entries)
             {
-                AddYoutubeItem(entry);
+                try { AddYoutubeItem(entry); }
+                catch (Exception) { }
             }
         }
 
@@ -171,6 +175,7 @@ namespace _BRIVODOR.View.OverlayControls
             // The title label is rebuilt with the video title instead of being updated, and it is
             // raised above the browser again.
             YoutubePlayerBorder.Controls.Remove(YoutubePlayerLabel);
+            YoutubePlayerLabel.Dispose();
             YoutubePlayerBorder.Controls.Add(YoutubePlayerLabel = new Controls.Label(_BRIVODOR.View.Controls.BaseControl.ControlTheme.Gray, _BRIVODOR.View.Controls.BaseControl.ControlBorder.Top, new System.Drawing.Size(YoutubePlayerBorder.Width, 30), new System.Drawing.Point(0, 0), Color.White, _BRIVODOR.View.Controls.BaseControl.ControlTextAlign.Left, video.Title, this.BackColor));
             YoutubePlayerLabel.SetBackColor(System.Drawing.ColorTranslator.FromHtml("#3D5266"));
             YoutubePlayerLabel.BringToFront();
@@ -235,9 +240,11 @@ namespace _BRIVODOR.View.OverlayControls
         {
             DiaryLoadOverlay DiaryLoadOverlay = new DiaryLoadOverlay();
             // The browser is disposed before the overlay is removed, so that the embedded player
-            // stops. The overlay itself is not disposed.
+            // stops. Then the overlay goes with the rest of its controls; the thumbnail images
+            // stay, as an added video's image is made from the chosen one.
             youtubebrowser.Dispose();
             parent.Controls.Remove(this);
+            this.Dispose();
         }
 
         private Control parent;

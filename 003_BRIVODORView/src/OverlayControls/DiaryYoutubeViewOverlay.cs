@@ -67,9 +67,11 @@ namespace _BRIVODOR.View.OverlayControls
         void YoutubeFullscreenCancelButton_Click(object sender, EventArgs e)
         {
             DiaryLoadOverlay diaryloadoverlay = new DiaryLoadOverlay();
-            // Disposing the browser ends playback before the overlay is removed.
+            // Disposing the browser ends playback before the overlay is removed; then the overlay
+            // goes with the rest of its controls.
             YoutubeWebBrowser.Dispose();
             parent.Controls.Remove(this);
+            this.Dispose();
         }
     }
 }

@@ -50,12 +50,12 @@ namespace _BRIVODOR.View.Screens
             this.BackColor = ColorTranslator.FromHtml("#ffffff");
             this.WindowState = FormWindowState.Maximized;
             this.FormBorderStyle = FormBorderStyle.None;
-            // Starting fully transparent before Show keeps the white window from flashing at full
-            // strength before the fade begins.
-            this.Opacity = 0d;
+            // With fadein, starting fully transparent before Show keeps the white window from
+            // flashing at full strength before the fade begins; without it, it shows at once.
+            this.Opacity = fadein ? 0d : 1d;
             this.Show();
 
-            this.ShowForm();
+            if (fadein) this.ShowForm();
         }
 
         public void ShowForm()

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Drawing;
 using System.Windows.Forms;
 using _BRIVODOR.Controller;
@@ -110,6 +111,7 @@ namespace _BRIVODOR.View.Screens
             // The timeline is rebuilt on every call so its year range and period marks follow the
             // current user. The old one is taken off first so two never stack.
             Controls.Remove(TimeLine);
+            if (TimeLine != null) TimeLine.Dispose();
             Controls.Add(TimeLine = new Timeline(Program.user.Birthdate.Year, maxyear,
                                                  Program.user.Period[Program.user.ActivePeriod].From.Year, years));
 
@@ -471,11 +473,13 @@ namespace _BRIVODOR.View.Screens
                 Image img = Program.ip.LoadImage(dialog.FileName);
                 img = Program.ip.GetResizedImage(img, new Size(Screen.PrimaryScreen.Bounds.Width,
                                                                Screen.PrimaryScreen.Bounds.Height), false, false);
-                AddDiaryControl(new DiaryMediaControl(new DiaryObject(newname, 35, 0, 150, 150, 0, "media", dialog.SafeFileName, img), new EventHandler(RemoveMediaEditor), new EventHandler(ShowMediaFullscreen)));
-                // The copy happens after the control is added, under the same new name the diary
-                // object links to.
-                Program.mp.copyFile(dialog.FileName, Program.config.SavePath, newname);
-                save(true);
+                // The file is copied under the same new name the diary object links to; the item
+                // is added only when the copy succeeded.
+                if (Program.mp.copyFile(dialog.FileName, Program.config.SavePath, newname))
+                {
+                    AddDiaryControl(new DiaryMediaControl(new DiaryObject(newname, 35, 0, 150, 150, 0, "media", dialog.SafeFileName, img), new EventHandler(RemoveMediaEditor), new EventHandler(ShowMediaFullscreen)));
+                    save(true);
+                }
             }
         }
 
@@ -542,7 +546,9 @@ namespace _BRIVODOR.View.Screens
 
             RemoveDiaryControl((DiaryContainer)sender);
             save(true);
-            if (System.IO.File.Exists(Program.config.SavePath + o.Link)) System.IO.File.Delete(Program.config.SavePath + o.Link);
+            // A file that the notepad or another day still links to stays.
+            bool linked = Program.user.CommonDeskspace.DiaryObjects.Any(d => d.Link == o.Link) || Program.user.Period.Any(p => p.Days.Any(d => d.Objects.Any(x => x.Link == o.Link)));
+            if (System.IO.File.Exists(Program.config.SavePath + o.Link) && !linked) System.IO.File.Delete(Program.config.SavePath + o.Link);
         }
 
         /// <summary>
@@ -886,7 +892,8 @@ namespace _BRIVODOR.View.Screens
                 if (index < days.Count)
                 {
                     // The panel is cleared before the day is loaded, so items from the previous
-                    // day never carry over.
+                    // day never carry over. Their controls are disposed; the items' images stay.
+                    DiaryControlsPanel.Controls.Cast<Control>().ToList().ForEach(c => c.Dispose());
                     DiaryControlsPanel.Controls.Clear();
                     foreach (DiaryObject o in Program.user.Period[Program.user.ActivePeriod].Days[index].Objects)
                     {

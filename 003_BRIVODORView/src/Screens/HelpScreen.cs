@@ -65,8 +65,10 @@ namespace _BRIVODOR.View.Screens
             // can still be the default when this runs under Mono.
             this.Location = new Point(Screen.PrimaryScreen.WorkingArea.Width - width - 20, Program.startupscreen.Location.Y);
             // Rounded corners with a radius of 20. They are rebuilt on every resize because the
-            // region does not scale.
-            Region = Region.FromHrgn(Program.CreateRoundRectRgn(0, 0, width, height, 20, 20));
+            // region does not scale. The region handle is copied into the Region and then freed.
+            IntPtr region = Program.CreateRoundRectRgn(0, 0, width, height, 20, 20);
+            Region = Region.FromHrgn(region);
+            Program.DeleteObject(region);
             this.BackColor = System.Drawing.ColorTranslator.FromHtml("#647585");
             Controls.Add(
                 backButton =
@@ -116,7 +118,8 @@ namespace _BRIVODOR.View.Screens
         
         protected void Container_MouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
         {
-            if (!dragInProgress)
+            // Only the left button, whose release ends the drag, starts one.
+            if (!dragInProgress && e.Button == System.Windows.Forms.MouseButtons.Left)
             {
                 dragInProgress = true;
                 // The grab point is stored in form coordinates, so the form keeps the same offset
@@ -151,7 +154,8 @@ namespace _BRIVODOR.View.Screens
 
         protected void Resize_MouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
         {
-            if (!resizing)
+            // Only the left button, whose release ends the resize, starts one.
+            if (!resizing && e.Button == System.Windows.Forms.MouseButtons.Left)
             {
                 resizing = true;
                 // The children are hidden while resizing and laid out again on mouse up.
@@ -194,7 +198,13 @@ namespace _BRIVODOR.View.Screens
                     if (size.Height > Screen.PrimaryScreen.Bounds.Height) size.Height = Screen.PrimaryScreen.Bounds.Height;
                 
                 this.Size = size;
-                this.Region = Region.FromHrgn(Program.CreateRoundRectRgn(0, 0, size.Width, size.Height, 20, 20));
+                // The new region handle is freed once copied, and the Region it replaces is
+                // disposed.
+                IntPtr region = Program.CreateRoundRectRgn(0, 0, size.Width, size.Height, 20, 20);
+                Region previous = this.Region;
+                this.Region = Region.FromHrgn(region);
+                Program.DeleteObject(region);
+                if (previous != null) previous.Dispose();
 
                 resizeicon.Location = new Point(size.Width - 10, size.Height - 10);
             }

@@ -32,8 +32,11 @@ namespace _BRIVODOR.View.Screens
             this.TopMost = true;
 
             // Clips the borderless window to a rounded rectangle with 20x20 corner ellipses,
-            // matching the splash outline.
-            this.Region = Region.FromHrgn(Program.CreateRoundRectRgn(0, 0, Width, Height, 20, 20));
+            // matching the splash outline. The region handle is copied into the Region and then
+            // freed.
+            IntPtr region = Program.CreateRoundRectRgn(0, 0, Width, Height, 20, 20);
+            this.Region = Region.FromHrgn(region);
+            Program.DeleteObject(region);
 
             // The button is one pixel smaller than the form, so it fits inside the clipped region,
             // and it shows the localized loading text.
