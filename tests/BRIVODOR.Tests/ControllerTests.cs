@@ -33,14 +33,15 @@ namespace BRIVODOR.Tests
             DiaryDay day = new DiaryDay(new DateTime(2024, 3, 5));
             day.add(new DiaryObject("", 10, 20, 150, 150, 30, "text", "a quiet day"));
             day.add(new DiaryObject("img1", 40, 50, 160, 170, 0, "image", "viz", Picture(Color.Red)));
-            user.add(new TimePeriod(new DateTime(2024, 3, 1), new DateTime(2024, 3, 9), "Holiday", new List<DiaryDay> { day, new DiaryDay(new DateTime(2024, 3, 6)) }));
+            // The same picture on a second day, as a notepad item copied twice into the diary.
+            DiaryDay later = new DiaryDay(new DateTime(2024, 3, 7));
+            later.add(new DiaryObject("img1", 40, 50, 160, 170, 0, "image", "viz", Picture(Color.Red)));
+            user.add(new TimePeriod(new DateTime(2024, 3, 1), new DateTime(2024, 3, 9), "Holiday", new List<DiaryDay> { day, new DiaryDay(new DateTime(2024, 3, 6)), later }));
 
+            // One call, right after the save thread started, is enough.
             string xml = Path.Combine(folder, "brivodor", "save", "save.xml");
-            for (int i = 0; i < 50 && !File.Exists(xml); i++)
-            {
-                if (i % 10 == 0) up.SetUser(user, true);
-                Thread.Sleep(100);
-            }
+            up.SetUser(user, true);
+            for (int i = 0; i < 50 && !File.Exists(xml); i++) Thread.Sleep(100);
             Thread.Sleep(500);
             Assert.Contains("EncryptedData", File.ReadAllText(xml));
             Assert.DoesNotContain("Anna", File.ReadAllText(xml));
@@ -56,14 +57,34 @@ namespace BRIVODOR.Tests
             Assert.Equal("Holiday", period.PeriodName);
             Assert.Equal(new DateTime(2024, 3, 9), period.To);
             // Days without objects are not kept.
-            DiaryDay loadedDay = Assert.Single(period.Days);
+            Assert.Equal(2, period.Days.Count);
+            DiaryDay loadedDay = period.Days[0];
             Assert.Equal(day, loadedDay);
             Image image = loadedDay.Objects[1].Image;
             Assert.Equal(new Size(32, 24), image.Size);
             Assert.True(((Bitmap)image).GetPixel(10, 10).R > 200);
+            Assert.True(((Bitmap)period.Days[1].Objects[0].Image).GetPixel(10, 10).R > 200);
             DiaryObject desk = Assert.Single(loaded.CommonDeskspace.DiaryObjects);
             Assert.Equal("desk1", desk.Link);
             Assert.True(((Bitmap)desk.Image).GetPixel(10, 10).B > 200);
+
+            // The loaded pictures are saved again; with no periods left the notepad's still is.
+            loaded.Period.Clear();
+            DateTime before = DateTime.UtcNow;
+            up.SetUser(loaded, true);
+            for (int i = 0; i < 50 && File.GetLastWriteTimeUtc(xml) < before; i++) Thread.Sleep(100);
+            Thread.Sleep(500);
+            User again = new UserProcessor().GetUser(folder);
+            Assert.Empty(again.Period);
+            Assert.True(((Bitmap)Assert.Single(again.CommonDeskspace.DiaryObjects).Image).GetPixel(10, 10).B > 200);
+        }
+
+        [Fact]
+        public void FontsAreFittedToTheWidthButNotBelowAPoint()
+        {
+            Font fitted = TextProcessor.FitString(new string('W', 300), 40, 12);
+            Assert.True(fitted.Size > 0 && fitted.Size < 12);
+            Assert.Equal(12, TextProcessor.FitString("W", 400, 12).Size);
         }
 
         [Fact]
@@ -139,8 +160,8 @@ namespace BRIVODOR.Tests
             string folder = App.NewFolder();
             string settings = Path.Combine(folder, "brivodor", "save", "settings.ini");
             GraphicsProcessor gp = new GraphicsProcessor();
-            Directory.CreateDirectory(Path.GetDirectoryName(settings));
 
+            // On a first run the save folder is made for the file.
             gp.SetSettings(folder, "English");
             gp.SetSettings(folder, "Nederlands");
             Assert.Equal(new[] { "lang=English", "menus=True", "mousespeed=5" }, File.ReadAllLines(settings));

@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using _BRIVODOR.Model;
@@ -53,6 +54,16 @@ namespace BRIVODOR.Tests
             DragOntoTheDottedPanel(kept);
             Assert.Contains(kept, App.Items(desk));
             Assert.Equal(new[] { "kept on the notepad", "moved to the diary" }, Program.user.Period[0].getDay(DateTime.Today).Objects.Select(o => o.Comment).OrderBy(c => c));
+
+            // A media file copied into the diary stays when its notepad item is removed.
+            string song = Path.Combine(App.NewFolder(), "song.mp3");
+            File.WriteAllBytes(song, new byte[] { 1 });
+            var items = App.Items(desk);
+            App.Answer(DialogResult.OK, () => App.Call(desk, "ButtonMedia_Click", null, EventArgs.Empty), dialog => ((FileDialog)dialog).FileName = song);
+            DiaryContainer media = App.Items(desk).Except(items).Single();
+            DragOntoTheDottedPanel(media);
+            desk.RemoveMediaEditor(media, EventArgs.Empty);
+            Assert.True(File.Exists(Path.Combine(App.SaveFolder, "brivodor", "save", "media", Path.GetFileName(media.GetDiaryObject().Link.Replace('\\', '/')))));
 
             App.Call(desk, "CommonDeskspaceCancelButton_Click", null, EventArgs.Empty);
             Assert.Empty(screen.Controls.OfType<DiaryCommonDeskspace>());

@@ -75,6 +75,14 @@ namespace BRIVODOR.Tests
             diary.DateScroller_DateChanged(null, new DateChangedArguments(new DateTime(2019, 12, 31)));
             Assert.Equal("new year's eve", Assert.Single(App.Items(diary)).GetDiaryObject().Comment);
             Assert.Equal(eve, pointer.Left);
+
+            // A month or year step that would leave the period does not move the date.
+            _BRIVODOR.View.Controls.DateScroller scroller = App.Field<_BRIVODOR.View.Controls.DateScroller>(diary, "DateScroller");
+            App.Call(scroller, "addyearbutton_Click", null, EventArgs.Empty);
+            Assert.Equal(new DateTime(2019, 12, 31), scroller.GetCurrentDate());
+            App.Call(scroller, "adddaybutton_Click", null, EventArgs.Empty);
+            App.Call(scroller, "substractmonthbutton_Click", null, EventArgs.Empty);
+            Assert.Equal(new DateTime(2020, 1, 1), scroller.GetCurrentDate());
         }
 
         [Fact]
@@ -120,6 +128,22 @@ namespace BRIVODOR.Tests
             Assert.Equal(60, image.Opacity);
             Assert.True(((Bitmap)shown.Image).GetPixel(shown.Image.Width / 2, shown.Image.Height / 2).R < red);
 
+            // Dragged slowly to the right end and back to the left end, the slider reaches 0.
+            _BRIVODOR.View.Controls.Slider slider = App.Field<_BRIVODOR.View.Controls.Slider>(item, "slider");
+            App.Call(slider, "Container_MouseDown", slider.sliderbutton, new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0));
+            for (int x = 0; x < 120; x++)
+                App.Call(slider, "Container_MouseMove", slider.sliderbutton, new MouseEventArgs(MouseButtons.Left, 0, 1, 0, 0));
+            for (int x = 0; x < 120; x++)
+                App.Call(slider, "Container_MouseMove", slider.sliderbutton, new MouseEventArgs(MouseButtons.Left, 0, -1, 0, 0));
+            App.Call(slider, "Container_MouseUp", slider.sliderbutton, new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0));
+            Assert.Equal(0, image.Opacity);
+
+            // A right-button press and release starts no drag.
+            App.Call(item, "Container_MouseDown", item, new MouseEventArgs(MouseButtons.Right, 1, 10, 10, 0));
+            App.Call(item, "Container_MouseUp", item, new MouseEventArgs(MouseButtons.Right, 1, 10, 10, 0));
+            App.Call(item, "Container_MouseMove", item, new MouseEventArgs(MouseButtons.None, 0, 60, 40, 0));
+            Assert.Equal(new Point(5, 5), item.Location);
+
             App.Call(item, "Container_MouseDown", item, new MouseEventArgs(MouseButtons.Left, 1, 10, 10, 0));
             App.Call(item, "Container_MouseMove", item, new MouseEventArgs(MouseButtons.Left, 1, 60, 40, 0));
             App.Call(item, "Container_MouseUp", item, new MouseEventArgs(MouseButtons.Left, 1, 60, 40, 0));
@@ -147,6 +171,13 @@ namespace BRIVODOR.Tests
             PictureBox preview = App.Field<PictureBox>(overlay, "PictureBoxImage");
             for (int i = 0; i < 50 && preview.Image == null; i++) App.Pump(100);
             Assert.Equal(new Size(640, 320), preview.Image.Size);
+            // Frames are shown by the UI thread, each one in place of the last, which is disposed.
+            Image shown = preview.Image;
+            System.Threading.Thread.Sleep(300);
+            Assert.Same(shown, preview.Image);
+            App.Pump(300);
+            Assert.NotSame(shown, preview.Image);
+            Assert.Throws<ArgumentException>(() => shown.Width);
 
             App.Call(overlay, "ButtonSnapShot_Click", null, EventArgs.Empty);
             Assert.Empty(screen.Controls.OfType<DiaryWebcamOverlay>());
@@ -167,6 +198,7 @@ namespace BRIVODOR.Tests
             Assert.Equal("song.mp3", media.Comment);
             string copy = Path.Combine(App.SaveFolder, "brivodor", "save", "media", Path.GetFileName(media.Link.Replace('\\', '/')));
             Assert.Equal(new byte[] { 1, 2, 3 }, File.ReadAllBytes(copy));
+            Assert.False(Program.mp.copyFile(file, Program.config.SavePath, media.Link));
 
             screen.ShowMediaFullscreen(item, EventArgs.Empty);
             DiaryMediaOverlay overlay = Overlay<DiaryMediaOverlay>();
@@ -204,6 +236,16 @@ namespace BRIVODOR.Tests
             Assert.Equal("youtube", video.Type);
             Assert.Equal("cat00000002", video.Comment);
 
+            // A result whose thumbnail can't be downloaded is left out; the others still come.
+            string catalog = App.NewFolder();
+            File.Copy(App.ImageFile(), Path.Combine(catalog, "here.png"));
+            File.WriteAllText(Path.Combine(catalog, "videos.xml"), "<videos><video id='gone' views='9' thumbnail='gone.png'><title>cat gone</title></video>"
+                + "<video id='here' views='1' thumbnail='here.png'><title>cat here</title></video></videos>");
+            Environment.SetEnvironmentVariable("BRIVODOR_YOUTUBE_CATALOG", catalog);
+            try { App.Call(overlay, "YoutubeBrowseButton_Click", null, EventArgs.Empty); }
+            finally { Environment.SetEnvironmentVariable("BRIVODOR_YOUTUBE_CATALOG", null); }
+            Assert.Equal("here", ((Google.YouTube.Video)Assert.Single(results).Tag).VideoId);
+
             App.Call(overlay, "CancelYoutubeButton_Click", null, EventArgs.Empty);
             App.Call(App.Items(screen).Single(), "FullscreenButton_Click", null, EventArgs.Empty);
             Assert.Single(screen.Controls.OfType<DiaryYoutubeViewOverlay>());
@@ -230,6 +272,8 @@ namespace BRIVODOR.Tests
             App.Call(view, "ImageFullscreenCancelButton_Click", null, EventArgs.Empty);
             Control world = Assert.Single(worlds);
             Assert.Matches(@"^\d{5}-My_World$", Path.GetFileName(Assert.Single(Directory.GetFiles(editor))));
+            // The snapshot kept for the world did not overwrite it.
+            Assert.StartsWith("world=", File.ReadAllText(Directory.GetFiles(editor)[0]));
             Assert.Single(Directory.GetFiles(Path.Combine(editor, "thumb")));
             Color thumbSky = ((Bitmap)((_BRIVODOR.View.Controls.DiaryPictureBox)world).Image).GetPixel(195, 100);
             Assert.True(thumbSky.B > 200 && thumbSky.R < 160, "the world's thumbnail: " + thumbSky);
@@ -243,6 +287,24 @@ namespace BRIVODOR.Tests
             App.Answer(DialogResult.Yes, () => App.Call(overlay, "deletebutton_Click", worlds[0].Controls[0], EventArgs.Empty));
             Assert.Empty(worlds);
             Assert.Empty(Directory.GetFiles(editor, "*", SearchOption.AllDirectories));
+
+            // In the default folder, where the editor leaves its snapshots, the picture kept for a
+            // world is not taken for a snapshot when a world is opened again.
+            string old = Path.Combine(Program.appPath, "brivodor", "save", "editor", "12345-Old.brivodor");
+            Program.config.SavePath = Program.appPath;
+            try
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(old));
+                File.WriteAllText(old, "world");
+                App.Call(overlay, "OpenEditorWorld", old);
+                App.Call(overlay, "OpenEditorWorld", old);
+                Assert.Equal(4, Today().Objects.Count);
+            }
+            finally
+            {
+                Program.config.SavePath = App.SaveFolder;
+                File.Delete(old);
+            }
         }
     }
 }
