@@ -71,11 +71,20 @@ namespace _BRIVODOR.View
             int nHeightEllipse // height of ellipse
         );
 
-        /// <summary>
-        /// Frees a region made by CreateRoundRectRgn once Region.FromHrgn has copied it.
-        /// </summary>
         [DllImport("Gdi32.dll", EntryPoint = "DeleteObject")]
-        public static extern bool DeleteObject(IntPtr hObject);
+        private static extern bool DeleteObject(IntPtr hObject);
+
+        /// <summary>
+        /// The rounded rectangle from (0, 0) as a Region; the handle CreateRoundRectRgn makes is
+        /// freed once Region.FromHrgn has copied it.
+        /// </summary>
+        public static Region RoundedRegion(int width, int height, int ellipse)
+        {
+            IntPtr handle = CreateRoundRectRgn(0, 0, width, height, ellipse, ellipse);
+            Region region = Region.FromHrgn(handle);
+            DeleteObject(handle);
+            return region;
+        }
 
         /// <summary>
         /// Adds up the Location of the control and of every ancestor. For a top-level form this is
@@ -224,6 +233,15 @@ namespace _BRIVODOR.View
         public static void SaveUser(bool saveZip)
         {
             up.SetUser(user, saveZip);
+        }
+
+        /// <summary>
+        /// Whether an item of the notepad or of any day links to the file; a media file that one
+        /// still links to is not deleted with another item.
+        /// </summary>
+        public static bool IsLinked(string link)
+        {
+            return user.CommonDeskspace.DiaryObjects.Any(o => o.Link == link) || user.Period.Any(p => p.Days.Any(d => d.Objects.Any(o => o.Link == link)));
         }
 
 

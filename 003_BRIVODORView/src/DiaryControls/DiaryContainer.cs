@@ -44,10 +44,8 @@ namespace _BRIVODOR.View.DiaryControls
             this.Size = new Size( width, height );
 
             // Region is one pixel wider than the control so the right edge of the rounded clip is
-            // not cut off; 19 is the corner ellipse size. The region handle is freed once copied.
-            IntPtr region = Program.CreateRoundRectRgn( 0, 0, (width + 1), height, 19, 19 );
-            Region = Region.FromHrgn( region );
-            Program.DeleteObject( region );
+            // not cut off; 19 is the corner ellipse size.
+            Region = Program.RoundedRegion( (width + 1), height, 19 );
 
             // The panel is one pixel shorter than the card so its bottom border falls inside the
             // rounded region.

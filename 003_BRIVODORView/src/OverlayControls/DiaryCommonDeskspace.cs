@@ -350,7 +350,7 @@ namespace _BRIVODOR.View.OverlayControls
             // The path is built by plain string concatenation; Link starts with its separator. A
             // file that a diary item still links to, copied there with the delete box unchecked,
             // stays.
-            if (File.Exists(Program.config.SavePath + diaryObject.Link) && !Program.user.Period.Any(p => p.Days.Any(d => d.Objects.Any(o => o.Link == diaryObject.Link))))
+            if (File.Exists(Program.config.SavePath + diaryObject.Link) && !Program.IsLinked(diaryObject.Link))
                 File.Delete(Program.config.SavePath + diaryObject.Link);
         }
 

@@ -47,10 +47,10 @@ namespace _BRIVODOR.View.OverlayControls
         /// </summary>
         static void t_Tick(object sender, EventArgs e)
         {
-            DiarySaveScreen form = (DiarySaveScreen)((System.Windows.Forms.Timer)sender).Tag;
+            System.Windows.Forms.Timer t = (System.Windows.Forms.Timer)sender;
+            DiarySaveScreen form = (DiarySaveScreen)t.Tag;
             form.WindowState = FormWindowState.Normal;
             form.Size = new Size(0, 0);
-            System.Windows.Forms.Timer t = (System.Windows.Forms.Timer)sender;
             t.Stop();
             t.Dispose();
             form.Dispose();

@@ -547,8 +547,7 @@ namespace _BRIVODOR.View.Screens
             RemoveDiaryControl((DiaryContainer)sender);
             save(true);
             // A file that the notepad or another day still links to stays.
-            bool linked = Program.user.CommonDeskspace.DiaryObjects.Any(d => d.Link == o.Link) || Program.user.Period.Any(p => p.Days.Any(d => d.Objects.Any(x => x.Link == o.Link)));
-            if (System.IO.File.Exists(Program.config.SavePath + o.Link) && !linked) System.IO.File.Delete(Program.config.SavePath + o.Link);
+            if (System.IO.File.Exists(Program.config.SavePath + o.Link) && !Program.IsLinked(o.Link)) System.IO.File.Delete(Program.config.SavePath + o.Link);
         }
 
         /// <summary>

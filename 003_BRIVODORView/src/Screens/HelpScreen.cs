@@ -65,10 +65,8 @@ namespace _BRIVODOR.View.Screens
             // can still be the default when this runs under Mono.
             this.Location = new Point(Screen.PrimaryScreen.WorkingArea.Width - width - 20, Program.startupscreen.Location.Y);
             // Rounded corners with a radius of 20. They are rebuilt on every resize because the
-            // region does not scale. The region handle is copied into the Region and then freed.
-            IntPtr region = Program.CreateRoundRectRgn(0, 0, width, height, 20, 20);
-            Region = Region.FromHrgn(region);
-            Program.DeleteObject(region);
+            // region does not scale.
+            Region = Program.RoundedRegion(width, height, 20);
             this.BackColor = System.Drawing.ColorTranslator.FromHtml("#647585");
             Controls.Add(
                 backButton =
@@ -198,12 +196,9 @@ namespace _BRIVODOR.View.Screens
                     if (size.Height > Screen.PrimaryScreen.Bounds.Height) size.Height = Screen.PrimaryScreen.Bounds.Height;
                 
                 this.Size = size;
-                // The new region handle is freed once copied, and the Region it replaces is
-                // disposed.
-                IntPtr region = Program.CreateRoundRectRgn(0, 0, size.Width, size.Height, 20, 20);
+                // The Region it replaces is disposed.
                 Region previous = this.Region;
-                this.Region = Region.FromHrgn(region);
-                Program.DeleteObject(region);
+                this.Region = Program.RoundedRegion(size.Width, size.Height, 20);
                 if (previous != null) previous.Dispose();
 
                 resizeicon.Location = new Point(size.Width - 10, size.Height - 10);

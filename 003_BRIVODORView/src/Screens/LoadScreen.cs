@@ -32,11 +32,8 @@ namespace _BRIVODOR.View.Screens
             this.TopMost = true;
 
             // Clips the borderless window to a rounded rectangle with 20x20 corner ellipses,
-            // matching the splash outline. The region handle is copied into the Region and then
-            // freed.
-            IntPtr region = Program.CreateRoundRectRgn(0, 0, Width, Height, 20, 20);
-            this.Region = Region.FromHrgn(region);
-            Program.DeleteObject(region);
+            // matching the splash outline.
+            this.Region = Program.RoundedRegion(Width, Height, 20);
 
             // The button is one pixel smaller than the form, so it fits inside the clipped region,
             // and it shows the localized loading text.

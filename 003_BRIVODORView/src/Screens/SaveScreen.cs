@@ -27,10 +27,7 @@ namespace _BRIVODOR.View.Screens
             FormBorderStyle = FormBorderStyle.None;
             ShowInTaskbar = false;
             TopMost = true;
-            // The region handle is copied into the Region and then freed.
-            System.IntPtr region = Program.CreateRoundRectRgn(0, 0, Width, Height, 20, 20);
-            Region = Region.FromHrgn(region);
-            Program.DeleteObject(region);
+            Region = Program.RoundedRegion(Width, Height, 20);
            // The one-pixel-smaller size keeps the label's border inside the 20-pixel rounded
            // region.
            _BRIVODOR.View.Controls.Button label = new _BRIVODOR.View.Controls.Button(BaseControl.ControlTheme.Manual, BaseControl.ControlBorder.All, new Size(Width - 1, Height - 1), new Point(0, 0),Color.White,
