@@ -12,11 +12,11 @@ namespace _BRIVODOR.Controller
     {
         public ConfigProcessor() { }
 
-        public _BRIVODOR.Model.Config ReadConfigFromFile(string filepath)
+        public Config ReadConfigFromFile(string filepath)
         {
-            _BRIVODOR.Model.Config config = new _BRIVODOR.Model.Config();
+            Config config = new Config();
 
-            string path = filepath + "\\brivodor\\config\\config.cfg"; ;
+            string path = filepath + "\\brivodor\\config\\config.cfg";
             string temp = "";
             // With no config file only Language is set, to English; Sessions keeps its default.
             if (File.Exists(path))

@@ -111,10 +111,9 @@ namespace _BRIVODOR.Controller
             Bitmap bmResized = null;
             if (imgToBlacken != null)
             {
-                Image imgResized = GetResizedImage(imgToBlacken, size, zoomIn, exactFit);
                 // The cast holds because GetResizedImage always returns a Bitmap for non-null
                 // input.
-                bmResized = (Bitmap)imgResized;
+                bmResized = (Bitmap)GetResizedImage(imgToBlacken, size, zoomIn, exactFit);
 
                 Graphics g = Graphics.FromImage(bmResized);
                 SetHighQualityGraphics(g);
@@ -135,8 +134,7 @@ namespace _BRIVODOR.Controller
             Bitmap bmResized = null;
             if (editorImage != null)
             {
-                Image imgResized = GetResizedImage(editorImage, new Size(200, 200), true, true);
-                bmResized = (Bitmap)imgResized;
+                bmResized = (Bitmap)GetResizedImage(editorImage, new Size(200, 200), true, true);
 
                 Graphics g = Graphics.FromImage(bmResized);
                 SetHighQualityGraphics(g);
@@ -165,8 +163,8 @@ namespace _BRIVODOR.Controller
             Bitmap bmResized = null;
             if (imgToResize != null)
             {
-                float nPercentW = ((float)size.Width / (float)imgToResize.Width);
-                float nPercentH = ((float)size.Height / (float)imgToResize.Height);
+                float nPercentW = ((float)size.Width / imgToResize.Width);
+                float nPercentH = ((float)size.Height / imgToResize.Height);
                 float nPercent;
                 // zoomIn takes the larger ratio so the image covers the box and may overflow;
                 // otherwise the smaller ratio keeps it inside. Example: 400x200 into 100x100 gives

@@ -89,8 +89,7 @@ namespace _BRIVODOR.Controller {
         // Counts the number of words in a string
         public static int countWords(string s) {
             // A word is any run of non-whitespace characters, so "a  b\n c" counts 3.
-            MatchCollection r = Regex.Matches(s, @"[\S]+");
-            return r.Count;
+            return Regex.Matches(s, @"[\S]+").Count;
 
         }
 

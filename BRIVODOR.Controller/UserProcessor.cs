@@ -96,7 +96,6 @@ namespace _BRIVODOR.Controller
                             // Every entry must use the same password that writeToZIP sets.
                             using (var stream = ze.OpenReader("ZIP_PASSWORD_PLACEHOLDER"))
                             {
-                                ImageProcessor ip = new ImageProcessor();
                                 Image img = ReadImageFromStream(stream);
                                 // The entry name becomes the key that the Link handler searches
                                 // for.
@@ -383,8 +382,7 @@ namespace _BRIVODOR.Controller
                     ms.Write(buffer, 0, read);
                 }
                 // The image gets a stream of its own, which stays alive as long as the image.
-                Image image = Image.FromStream(new MemoryStream(ms.ToArray()));
-                return image;
+                return Image.FromStream(new MemoryStream(ms.ToArray()));
             }
 
         }
@@ -507,7 +505,7 @@ namespace _BRIVODOR.Controller
             textWriter.Close();
         }
 
-        private void writeDairyObjectToXML(DiaryObject o, XmlTextWriter textWriter)
+        private void writeDiaryObjectToXML(DiaryObject o, XmlTextWriter textWriter)
         {
             textWriter.WriteStartElement("DiaryObject");
             textWriter.WriteElementString("Link", o.Link);
@@ -531,7 +529,7 @@ namespace _BRIVODOR.Controller
             textWriter.WriteEndElement();
 
             d.Objects.ForEach(o => {
-                writeDairyObjectToXML(o, textWriter);
+                writeDiaryObjectToXML(o, textWriter);
             });
             textWriter.WriteEndElement();
         }
@@ -662,18 +660,14 @@ namespace _BRIVODOR.Controller
         /// <summary>
         /// The array must hold at least six entries, laid out as getTotalNumbers returns them.
         /// </summary>
-        public static string interpretNumbers(int[] array, Model.Language lang)
+        public static string interpretNumbers(int[] array, Language lang)
         {
-            string ret = "";
-
-            ret = ret + lang.LabelSumPerText + ": " + array[0] + "\n" +
+            return lang.LabelSumPerText + ": " + array[0] + "\n" +
                   lang.LabelSumDayText + ": " + array[1] + "\n" +
                   lang.LabelSumObjText + ": " + array[2] + "\n" +
                   lang.LabelSumTObjText + ": " + array[3] + "\n" +
                   lang.LabelSumWordsText + ": " + array[4] + "\n" +
                   lang.LabelSumImgText + ": " + array[5];
-
-            return ret;
         }
 
         /// <summary>

@@ -55,8 +55,7 @@ namespace _BRIVODOR.Controller {
                 query.OrderBy = "viewCount";
                 query.Query = keywords;
 
-                Feed<Video> videoFeed = request.Get<Video>(query);
-                return videoFeed;
+                return request.Get<Video>(query);
             }
             catch {
                 return null;

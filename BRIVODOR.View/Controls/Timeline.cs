@@ -145,7 +145,7 @@ namespace _BRIVODOR.View.Controls
             // Maps a year into the space between the end labels, starting 55 px in. With width
             // 981, years 2000 to 2020 and year 2010: 816 / 20 * 10 + 55 = 463. An equal start and
             // end year divides by zero.
-            float startX = ((Width - 165) / ((float)endyear - (float)startyear)) * ((float)year - (float)startyear) + 55;
+            float startX = ((Width - 165) / ((float)endyear - startyear)) * ((float)year - startyear) + 55;
             // Years before startyear give a negative position and get no marker.
             if (startX >= 0)
             {

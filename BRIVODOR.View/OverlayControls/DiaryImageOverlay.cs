@@ -66,7 +66,7 @@ namespace _BRIVODOR.View.OverlayControls
         #region Buttons
 
         private void ImageFullscreenCancelButton_Click(object sender, EventArgs e)   {
-            DiaryLoadOverlay diaryLoadOverlay = new DiaryLoadOverlay();
+            new DiaryLoadOverlay();
             // Removing the overlay from the parent closes it; disposing it frees its controls, not
             // the item's image it showed.
             parent.Controls.Remove(this);

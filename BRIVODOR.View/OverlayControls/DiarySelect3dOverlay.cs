@@ -125,10 +125,10 @@ namespace _BRIVODOR.View.OverlayControls
             // Columns are the number of whole 200 px tiles that fit in width-20. Example: 945
             // gives 925, and (925-125)/200 is 4 columns. Tiles step 210 px, so tile 5 lands at
             // (210, 210).
-            int gupy = (this.worldeditorcontainer.Width - 20) % 200;
-            int dimx = ((this.worldeditorcontainer.Width - 20) - gupy) / 200;
-            int a = worldeditorcontrols.Count % dimx;
-            int row = (int)(worldeditorcontrols.Count - a) / dimx;
+            int leftover = (this.worldeditorcontainer.Width - 20) % 200;
+            int dimx = ((this.worldeditorcontainer.Width - 20) - leftover) / 200;
+            int column = worldeditorcontrols.Count % dimx;
+            int row = (worldeditorcontrols.Count - column) / dimx;
             thumbnail.Location = new Point(210 * (worldeditorcontrols.Count % dimx), row * 210);
             thumbnail.BringToFront();
             thumbnail.Size = new Size(200, 200);
@@ -136,11 +136,11 @@ namespace _BRIVODOR.View.OverlayControls
             System.IO.FileInfo file = new System.IO.FileInfo(editorWorldPath);
             // For "12345-My_World.brivodor" only the part after the first hyphen is kept, giving "My
             // World". A second hyphen cuts the name there.
-            string v = "";
-            if (file.Name.Contains('-')) v = file.Name.Split('-')[1].Replace("_", " ").Replace(".brivodor", "");
-            else v = file.Name.Replace("_", " ").Replace(".brivodor", "");
+            string worldName = "";
+            if (file.Name.Contains('-')) worldName = file.Name.Split('-')[1].Replace("_", " ").Replace(".brivodor", "");
+            else worldName = file.Name.Replace("_", " ").Replace(".brivodor", "");
 
-            try { thumbnail.Image = Program.ip.GetEditorImage(editorWorldImage, v); }
+            try { thumbnail.Image = Program.ip.GetEditorImage(editorWorldImage, worldName); }
             catch { thumbnail.Image = new System.Drawing.Bitmap(1,1); }
 
             System.Windows.Forms.PictureBox deletebutton = new System.Windows.Forms.PictureBox();
@@ -268,7 +268,7 @@ namespace _BRIVODOR.View.OverlayControls
 
         private void CancelSelect3dButton_Click(object sender, EventArgs e)
         {
-            DiaryLoadOverlay overlay = new DiaryLoadOverlay();
+            new DiaryLoadOverlay();
             // Removing the overlay from parent is what closes it; then it is disposed.
             parent.Controls.Remove(this);
             this.Dispose();

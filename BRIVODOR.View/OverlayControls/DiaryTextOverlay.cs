@@ -83,14 +83,14 @@ namespace _BRIVODOR.View.OverlayControls
 
         private void cancelbutton_Click(object sender, EventArgs e)
         {
-            DiaryLoadOverlay test = new DiaryLoadOverlay();
+            new DiaryLoadOverlay();
             // Cancel only removes the overlay, so the edited text is discarded.
             parent.Controls.Remove(this);
         }
 
         private void EditButton_Click(object sender, EventArgs e)
         {
-            DiaryLoadOverlay test = new DiaryLoadOverlay();
+            new DiaryLoadOverlay();
             // The overlay is removed first. Its fields stay readable for the save below.
             this.Parent.Controls.Remove(this);
             DiaryObject diaryobject;

@@ -101,7 +101,7 @@ namespace _BRIVODOR.View.OverlayControls
         
         private void ButtonSnapShot_Click(object sender, EventArgs e)
         {
-            DiaryLoadOverlay diaryloadoverlay = new DiaryLoadOverlay();
+            new DiaryLoadOverlay();
             try {
                 // Nothing is added if no frame has arrived yet.
                 if (PictureBoxImage.Image != null)
@@ -142,7 +142,7 @@ namespace _BRIVODOR.View.OverlayControls
         /// </summary>
         private void ButtonCancel_Click(object sender, EventArgs e)
         {
-            DiaryLoadOverlay diaryloadoverlay = new DiaryLoadOverlay();
+            new DiaryLoadOverlay();
             if (videoSource != null)
             {
                 if (videoSource.IsRunning)

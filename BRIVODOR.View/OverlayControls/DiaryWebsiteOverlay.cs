@@ -91,7 +91,7 @@ namespace _BRIVODOR.View.OverlayControls
                         ((DiaryCommonDeskspace)parent).AddDiaryControl(new DiaryImageControl(new DiaryObject(Guid.NewGuid().ToString(), 0, 0, 150, 150, 0, "image", "", Program.ip.GetResizedImage(bitmap, new Size(Screen.PrimaryScreen.Bounds.Width, Screen.PrimaryScreen.Bounds.Height), false, false)), new EventHandler(((DiaryCommonDeskspace)parent).RemoveTextEditor), new EventHandler(((DiaryCommonDeskspace)parent).ShowImageFullscreen)));
                     }
 
-                    DiaryLoadOverlay DiaryLoadOverlay = new DiaryLoadOverlay();
+                    new DiaryLoadOverlay();
                 }
             }
             // The overlay is removed before saving, so the save runs with the new item already in
@@ -122,7 +122,7 @@ namespace _BRIVODOR.View.OverlayControls
 
         private void CancelWebsiteButton_Click(object sender, EventArgs e)
         {
-            DiaryLoadOverlay DiaryLoadOverlay = new DiaryLoadOverlay();
+            new DiaryLoadOverlay();
             parent.Controls.Remove(this);
             this.Dispose();
         }

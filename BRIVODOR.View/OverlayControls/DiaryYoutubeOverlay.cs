@@ -238,7 +238,7 @@ namespace _BRIVODOR.View.OverlayControls
 
         private void CancelYoutubeButton_Click(object sender, EventArgs e)
         {
-            DiaryLoadOverlay DiaryLoadOverlay = new DiaryLoadOverlay();
+            new DiaryLoadOverlay();
             // The browser is disposed before the overlay is removed, so that the embedded player
             // stops. Then the overlay goes with the rest of its controls; the thumbnail images
             // stay, as an added video's image is made from the chosen one.

@@ -66,7 +66,7 @@ namespace _BRIVODOR.View.OverlayControls
 
         void YoutubeFullscreenCancelButton_Click(object sender, EventArgs e)
         {
-            DiaryLoadOverlay diaryloadoverlay = new DiaryLoadOverlay();
+            new DiaryLoadOverlay();
             // Disposing the browser ends playback before the overlay is removed; then the overlay
             // goes with the rest of its controls.
             YoutubeWebBrowser.Dispose();

@@ -395,33 +395,33 @@ namespace _BRIVODOR.View.Screens
 
         private void ButtonWebcam_Click(Object sender, EventArgs e)
         {
-            OverlayControls.DiaryLoadOverlay load = new OverlayControls.DiaryLoadOverlay();
+            new OverlayControls.DiaryLoadOverlay();
 
-            OverlayControls.DiaryWebcamOverlay overlay = new OverlayControls.DiaryWebcamOverlay(this);
+            new OverlayControls.DiaryWebcamOverlay(this);
         }
 
         public void ShowImageFullscreen(Object sender, EventArgs e)
         {
-            OverlayControls.DiaryLoadOverlay load = new OverlayControls.DiaryLoadOverlay();
+            new OverlayControls.DiaryLoadOverlay();
 
             CurrentDiaryObject = (DiaryContainer)sender;
-            OverlayControls.DiaryImageOverlay overlay = new OverlayControls.DiaryImageOverlay(this);
+            new OverlayControls.DiaryImageOverlay(this);
         }
 
         public void ShowYoutubeFullscreen(Object sender, EventArgs e)
         {
-            OverlayControls.DiaryLoadOverlay load = new OverlayControls.DiaryLoadOverlay();
+            new OverlayControls.DiaryLoadOverlay();
 
             CurrentDiaryObject = (DiaryContainer)sender;
-            OverlayControls.DiaryYoutubeViewOverlay overlay = new OverlayControls.DiaryYoutubeViewOverlay(this);
+            new OverlayControls.DiaryYoutubeViewOverlay(this);
         }
 
         public void ShowMediaFullscreen(Object sender, EventArgs e)
         {
-            OverlayControls.DiaryLoadOverlay load = new OverlayControls.DiaryLoadOverlay();
+            new OverlayControls.DiaryLoadOverlay();
 
             CurrentDiaryObject = (DiaryContainer)sender;
-            OverlayControls.DiaryMediaOverlay overlay = new OverlayControls.DiaryMediaOverlay(this);
+            new OverlayControls.DiaryMediaOverlay(this);
         }
 
         /// <summary>
@@ -450,8 +450,8 @@ namespace _BRIVODOR.View.Screens
 
         private void ButtonEditor_Click(Object sender, EventArgs e)
         {
-            OverlayControls.DiaryLoadOverlay load = new OverlayControls.DiaryLoadOverlay();
-            OverlayControls.DiarySelect3dOverlay overlay = new OverlayControls.DiarySelect3dOverlay(this);
+            new OverlayControls.DiaryLoadOverlay();
+            new OverlayControls.DiarySelect3dOverlay(this);
         }
 
         /// <summary>
@@ -485,8 +485,8 @@ namespace _BRIVODOR.View.Screens
 
         private void ButtonYoutube_Click(Object sender, EventArgs e)
         {
-            OverlayControls.DiaryLoadOverlay load = new OverlayControls.DiaryLoadOverlay();
-            OverlayControls.DiaryYoutubeOverlay overlay = new OverlayControls.DiaryYoutubeOverlay(this);
+            new OverlayControls.DiaryLoadOverlay();
+            new OverlayControls.DiaryYoutubeOverlay(this);
         }
 
         /// <summary>
@@ -505,16 +505,16 @@ namespace _BRIVODOR.View.Screens
 
         private void ButtonWebsite_Click(object sender, EventArgs e)
         {
-            OverlayControls.DiaryLoadOverlay load = new OverlayControls.DiaryLoadOverlay();
-            OverlayControls.DiaryWebsiteOverlay overlay = new OverlayControls.DiaryWebsiteOverlay(this);
+            new OverlayControls.DiaryLoadOverlay();
+            new OverlayControls.DiaryWebsiteOverlay(this);
         }
 
         public void StartTextEditor(Object sender, EventArgs e)
         {
-            OverlayControls.DiaryLoadOverlay load = new OverlayControls.DiaryLoadOverlay();
+            new OverlayControls.DiaryLoadOverlay();
 
             CurrentDiaryObject = (DiaryContainer)sender;
-            OverlayControls.DiaryTextOverlay overlay = new OverlayControls.DiaryTextOverlay(this);
+            new OverlayControls.DiaryTextOverlay(this);
         }
 
         private void EditCDTextbox_KeyUp(object sender, KeyEventArgs e)
@@ -528,7 +528,7 @@ namespace _BRIVODOR.View.Screens
         /// </summary>
         public void RemoveTextEditor(Object sender, EventArgs e)
         {
-            OverlayControls.DiaryLoadOverlay load = new OverlayControls.DiaryLoadOverlay();
+            new OverlayControls.DiaryLoadOverlay();
             RemoveDiaryControl((DiaryContainer)sender);
             save(true);
         }
@@ -539,7 +539,7 @@ namespace _BRIVODOR.View.Screens
         /// </summary>
         public void RemoveMediaEditor(Object sender, EventArgs e)
         {
-            OverlayControls.DiaryLoadOverlay load = new OverlayControls.DiaryLoadOverlay();
+            new OverlayControls.DiaryLoadOverlay();
             // The object is read before its control is removed, so its link is still at hand for
             // the file delete.
             DiaryObject o = ((DiaryContainer)sender).GetDiaryObject();
@@ -564,8 +564,8 @@ namespace _BRIVODOR.View.Screens
 
         private void ButtonCommonDesktop_Click(Object sender, EventArgs e)
         {
-            OverlayControls.DiaryLoadOverlay load = new OverlayControls.DiaryLoadOverlay();
-            OverlayControls.DiaryCommonDeskspace overlay = new OverlayControls.DiaryCommonDeskspace(this);
+            new OverlayControls.DiaryLoadOverlay();
+            new OverlayControls.DiaryCommonDeskspace(this);
         }
 
         private void CloseCommonDesktopButton_Click(Object sender, EventArgs e)

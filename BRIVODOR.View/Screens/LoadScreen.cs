@@ -37,8 +37,8 @@ namespace _BRIVODOR.View.Screens
 
             // The button is one pixel smaller than the form, so it fits inside the clipped region,
             // and it shows the localized loading text.
-            _BRIVODOR.View.Controls.Button button851584 = new _BRIVODOR.View.Controls.Button((_BRIVODOR.View.Controls.BaseControl.ControlTheme.Gray), (_BRIVODOR.View.Controls.BaseControl.ControlBorder.All), new System.Drawing.Size(499, 99), new System.Drawing.Point(0, 0), System.Drawing.Color.White, Program.language.LabelLoadingText, null, (ControlIcon.Message), 44, Program.basescreenbackcolor);
-            this.Controls.Add(button851584);
+            _BRIVODOR.View.Controls.Button loadingButton = new _BRIVODOR.View.Controls.Button(BaseControl.ControlTheme.Gray, BaseControl.ControlBorder.All, new Size(499, 99), new Point(0, 0), Color.White, Program.language.LabelLoadingText, null, ControlIcon.Message, 44, Program.basescreenbackcolor);
+            this.Controls.Add(loadingButton);
 
             this.Show();
             this.ShowForm();

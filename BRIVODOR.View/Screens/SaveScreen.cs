@@ -14,7 +14,6 @@ namespace _BRIVODOR.View.Screens
         static Thread SaveScreenThread;
         static SaveScreen savescreen;
         static BackScreen bs;
-        static ThreadStart af;
 
         public SaveScreen()
         {
