@@ -451,39 +451,34 @@ namespace _BRIVODOR.Controller
                         {
                             if (d.Objects.Count > 0)
                             {
-                                d.Objects.ForEach(o =>
-                                {
-                                    // An image copied onto several days is stored once under its
-                                    // Link.
-                                    if (o.Image != null && o.Link != "" && !zip.ContainsEntry(o.Link))
-                                    {
-                                        using (MemoryStream stream = new MemoryStream())
-                                        using (Bitmap bmp = new Bitmap(o.Image))
-                                        {
-                                            bmp.Save(stream, System.Drawing.Imaging.ImageFormat.Jpeg);
-                                            zip.AddEntry(o.Link, stream.ToArray());
-                                        }
-                                    }
-                                });
+                                // An image copied onto several days is stored once under its
+                                // Link.
+                                d.Objects.ForEach(o => addImageToZIP(o, zip));
                             }
                         });
                     }
                 });
                 // Desk images are added after all periods, whether or not there are any; one that
                 // was copied into the diary is already stored, hence ContainsEntry.
-                user.CommonDeskspace.DiaryObjects.ForEach(o =>
-                {
-                    if (o.Image != null && o.Link != "" && !zip.ContainsEntry(o.Link))
-                    {
-                        using (MemoryStream stream = new MemoryStream())
-                        using (Bitmap bmp = new Bitmap(o.Image))
-                        {
-                            bmp.Save(stream, System.Drawing.Imaging.ImageFormat.Jpeg);
-                            zip.AddEntry(o.Link, stream.ToArray());
-                        }
-                    }
-                });
+                user.CommonDeskspace.DiaryObjects.ForEach(o => addImageToZIP(o, zip));
                 zip.Save(tempPath);
+            }
+        }
+
+        /// <summary>
+        /// Adds the object's image as a JPEG entry named by its Link, unless it has no image or
+        /// Link, or an entry of that name is already there.
+        /// </summary>
+        private static void addImageToZIP(DiaryObject o, ZipFile zip)
+        {
+            if (o.Image != null && o.Link != "" && !zip.ContainsEntry(o.Link))
+            {
+                using (MemoryStream stream = new MemoryStream())
+                using (Bitmap bmp = new Bitmap(o.Image))
+                {
+                    bmp.Save(stream, System.Drawing.Imaging.ImageFormat.Jpeg);
+                    zip.AddEntry(o.Link, stream.ToArray());
+                }
             }
         }
 
