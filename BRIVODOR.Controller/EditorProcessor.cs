@@ -27,7 +27,7 @@ namespace _BRIVODOR.Controller {
 
                         // The thumbnail is named after the full file name plus ".jpg", for example
                         // "world1.dat" becomes "world1.dat.jpg".
-                        newImage = new ImageProcessor().LoadImage(savePath + @"\brivodor\save\editor\thumb\" + fileInfo.Name + ".jpg");
+                        newImage = new ImageProcessor().LoadImage(GetThumbnailPath(savePath, fileInfo.Name));
                     }
                     catch {
                         // A 1x1 bitmap stands in for a missing or unreadable thumbnail, so every
@@ -41,6 +41,14 @@ namespace _BRIVODOR.Controller {
             }
 
             return output;
+        }
+
+        /// <summary>
+        /// Where the thumbnail of the world file with this name lives: its name plus ".jpg" in the
+        /// thumb folder.
+        /// </summary>
+        public static string GetThumbnailPath(string savePath, string worldFileName) {
+            return savePath + @"\brivodor\save\editor\thumb\" + worldFileName + ".jpg";
         }
     }
 }

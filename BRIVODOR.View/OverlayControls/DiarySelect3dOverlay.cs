@@ -129,7 +129,7 @@ namespace _BRIVODOR.View.OverlayControls
             int dimx = ((this.worldeditorcontainer.Width - 20) - leftover) / 200;
             int column = worldeditorcontrols.Count % dimx;
             int row = (worldeditorcontrols.Count - column) / dimx;
-            thumbnail.Location = new Point(210 * (worldeditorcontrols.Count % dimx), row * 210);
+            thumbnail.Location = new Point(210 * column, row * 210);
             thumbnail.BringToFront();
             thumbnail.Size = new Size(200, 200);
 
@@ -170,7 +170,8 @@ namespace _BRIVODOR.View.OverlayControls
                     // lists them. Errors are ignored and the list is reloaded either way.
                     string filename = (string)((System.Windows.Forms.PictureBox)sender).Tag;
                     if (System.IO.File.Exists(Program.config.SavePath + "\\brivodor\\save\\editor\\" + filename)) { System.IO.File.Delete(Program.config.SavePath + "\\brivodor\\save\\editor\\" + filename); }
-                    if (System.IO.File.Exists(Program.config.SavePath + "\\brivodor\\save\\editor\\thumb\\" + filename + ".jpg")) { System.IO.File.Delete(Program.config.SavePath + "\\brivodor\\save\\editor\\thumb\\" + filename + ".jpg"); }
+                    string thumbnailPath = _BRIVODOR.Controller.EditorProcessor.GetThumbnailPath(Program.config.SavePath, filename);
+                    if (System.IO.File.Exists(thumbnailPath)) { System.IO.File.Delete(thumbnailPath); }
                 }
                 catch { }
                 this.LoadEditorWorlds();
@@ -208,7 +209,7 @@ namespace _BRIVODOR.View.OverlayControls
                             // Saved through System.IO, which takes the backslash path under Mono as well,
                             // where GetEditorWorlds looks for the thumbnail: never over the world
                             // itself, whatever its name, nor in the folder scanned for snapshots.
-                            using (var beside = System.IO.File.Create(Program.config.SavePath + "\\brivodor\\save\\editor\\thumb\\" + new System.IO.FileInfo(path).Name + ".jpg"))
+                            using (var beside = System.IO.File.Create(_BRIVODOR.Controller.EditorProcessor.GetThumbnailPath(Program.config.SavePath, new System.IO.FileInfo(path).Name)))
                                 img.Save(beside, System.Drawing.Imaging.ImageFormat.Jpeg);
 
                             // Parent is expected to be a DiaryScreen or a DiaryCommonDeskspace.
